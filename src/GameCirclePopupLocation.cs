@@ -1,0 +1,14 @@
+/**
+ Gamecircle message popup locations
+ */
+public enum GameCirclePopupLocation {
+  /// <summary>
+  /// The bottom row is 0 to 2 and the top row 3 to 5, each running left to right.
+  /// </summary>
+  BOTTOM_LEFT = 0,
+  BOTTOM_CENTER = 1,
+  BOTTOM_RIGHT = 2,
+  TOP_LEFT = 3,
+  TOP_CENTER = 4,
+  TOP_RIGHT = 5,
+}

@@ -1,0 +1,7 @@
+namespace UnionAssets.FLE
+{
+	/// <summary>
+	/// Data event handler function.
+	/// </summary>
+	public delegate void DataEventHandlerFunction(CEvent e);
+}

@@ -1,0 +1,7 @@
+namespace UnionAssets.FLE
+{
+	/// <summary>
+	/// Event handler function.
+	/// </summary>
+	public delegate void EventHandlerFunction();
+}
