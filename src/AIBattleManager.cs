@@ -13,18 +13,18 @@ public class AIBattleManager : LevelManager
 		// result.
 		if (!LevelHasEnded())
 		{
-			SaveAndLoad.Instance.Save(SaveKeys.QUICKBATTLE_LEVEL);
+			SaveAndLoad.Instance.Save(SaveKeys.QUICK_BATTLE_LEVEL);
 		}
 	}
 
 	protected override void LoadLevelData()
 	{
-		SaveAndLoad.Instance.Load(SaveKeys.QUICKBATTLE_LEVEL);
+		SaveAndLoad.Instance.Load(SaveKeys.QUICK_BATTLE_LEVEL);
 	}
 
 	protected override void ResetSaveData()
 	{
-		SaveAndLoad.Instance.Reset(SaveKeys.QUICKBATTLE_LEVEL);
+		SaveAndLoad.Instance.Reset(SaveKeys.QUICK_BATTLE_LEVEL);
 	}
 
 	protected override void StartLevel()
@@ -128,7 +128,7 @@ public class AIBattleManager : LevelManager
 	protected override void RetryLevel()
 	{
 		// Save is cleared before reloading so the retry starts a new match.
-		SaveAndLoad.Instance.Reset(SaveKeys.QUICKBATTLE_LEVEL);
+		SaveAndLoad.Instance.Reset(SaveKeys.QUICK_BATTLE_LEVEL);
 		LoadLevel(Application.loadedLevelName, false);
 
 		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:" + StrategoUtil.GetDifficultyString(GameModel.Instance.DifficultyLevel) + ":End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));

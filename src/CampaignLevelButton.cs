@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 /// <summary>
 /// Map button for one campaign level. The GameObject's name must be the level index as an integer,

@@ -204,7 +204,7 @@ public class CampaignManager : LevelManager
         {
             if (GameModel.Instance.SavedBattleUnitSetupPlayer1 != null && GameModel.Instance.SavedBattleUnitSetupPlayer2 != null)
             {
-                OnSetupGeneratedBothPlayers(-1, GameModel.Instance.SavedBattleUnitSetupPlayer1, GameModel.Instance.SavedBattleUnitSetupPlayer2);
+                OnSetupGeneratedBothPlayers(-1, GameModel.Instance.SavedBattleUnitSetupPlayer1, GameModel.Instance.SavedBattleUnitSetupPlayer2, true);
                 base.StartLevelSounds();
             }
             else

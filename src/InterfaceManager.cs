@@ -7,7 +7,6 @@ using System.Linq;
 using System;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using ObjectEvents;
 
 public class InterfaceManager : MonoBehaviour
 {

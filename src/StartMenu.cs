@@ -165,7 +165,7 @@ public class StartMenu : MenuBase {
         switch (GameModel.Instance.PlatformType)
         {
             case PlatformTypes.UNITY_ANDROID:
-                if (!GameModel.Instance.isAmazon) {
+                if (!GameModel.Instance.IsAmazon) {
                     UpsellMultiplayer.Tween(new Vector2(-620, 0), new Vector2(0, 0), 0.7f);
                 }
                 break;

@@ -406,11 +406,7 @@ public class TacticalDefensePlan : Plan {
 
 	protected internal override void doBeforeMove( Move m ) {
 		move = m;
-		// Moves of other pieces get no early value here.
-		if( m.fromX() != xPos || m.fromY() != yPos ) {
-			EarlyValue = 0;
-			return;
-		}
+		// A move of another piece leaves this one in place: getMoveValue scores the danger there.
 		if( m.fromX() == xPos && m.fromY() == yPos && piece.Rank == 1 ) {
 			AIPiece target = board.getPiece( m.toX(), m.toY() );
 			// Rank 1 attacking rank 10 is given no early value here.
@@ -450,8 +446,9 @@ public class TacticalDefensePlan : Plan {
 			// getMoveValue restores it.
 			xPos = m.toX();
 			yPos = m.toY();
-			// fromField and toField are never assigned here, so winchance gets null for his and
-			// returns 1.
+			// Chance of winning a battle on the destination square; 1 for a plain move.
+			fromField = piece;
+			toField = board.getPiece( m.toX(), m.toY() );
 			piece_winchance = winchance( fromField, toField );
 			thispiecemoved = true;
 		}

@@ -109,7 +109,7 @@ public class TrapPiecePlan : Plan {
 				int y = position[1];
 				List<int[]> neighbours = traversal.getNeighbours( x, y, true );
 				foreach( int[] v in neighbours ) {
-					if( enemyAccessibleField( x, y, enemy ) ) {
+					if( enemyAccessibleField( v[0], v[1], enemy ) ) {
 						enemyDistances[v[0]][v[1]][e] = enemyDistances[x][y][e]+1;
 						traversal.addToPositionQueue( v[0], v[1] );
 					}
@@ -135,7 +135,7 @@ public class TrapPiecePlan : Plan {
 				range++;
 				List<int[]> neighbours = traversal.getNeighbours( x, y, true );
 				foreach( int[] v in neighbours ) {
-					if( board.accessibleFieldForColor( x, y, piece.Color, move ) ) {
+					if( board.accessibleFieldForColor( v[0], v[1], piece.Color, move ) ) {
 						distances[v[0]][v[1]] = distances[x][y]+1;
 						traversal.addToPositionQueue( v[0], v[1] );
 					}

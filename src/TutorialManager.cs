@@ -1,0 +1,85 @@
+using UnityEngine;
+
+/// <summary>
+/// The tutorial level: the human (player 1, red) plays tutorial_red_0 against the computer's
+/// tutorial_blue_0, both at the squares they are written on. A win marks the tutorial played and
+/// goes on to the level the player asked for before it.
+/// </summary>
+public class TutorialManager : LevelManager
+{
+	protected override void LoadLevelData()
+	{
+		// The tutorial has no save slot; nothing of a saved battle is carried in.
+		GameModel.Instance.ResetValues();
+	}
+
+	protected override void SaveLevelData()
+	{
+		// Nothing to save: the tutorial always starts over.
+	}
+
+	protected override void ResetSaveData()
+	{
+		// No slot of its own, and the battle slot belongs to the battle mode.
+	}
+
+	protected override void InitPlayers()
+	{
+		GameModel.Instance.HumanPlayerId = GameConstants.PLAYER_1_ID;
+		GameModel.Instance.Player1 = PlayerTypes.HUMAN;
+		GameModel.Instance.Player2 = PlayerTypes.AI;
+		player1 = new HumanPlayer(GameConstants.PLAYER_1_ID);
+		player2 = new AiPlayer(GameConstants.PLAYER_2_ID);
+	}
+
+	protected override void StartLevel()
+	{
+		GameModel.Instance.SetupIdPlayer1 = "tutorial_red_0";
+		GameModel.Instance.SetupIdPlayer2 = "tutorial_blue_0";
+		GameModel.Instance.BattleFormationType = string.Empty;
+		GameModel.Instance.TurnPlayerId = GameConstants.PLAYER_1_ID;
+
+		ResetLevelEvents();
+
+		// Both layouts are already in board squares (blue faces red from rows 7 and 8), so they
+		// are placed as they are instead of being turned to player 2's side.
+		OnSetupGeneratedBothPlayers(-1,
+			UnitSetupGenerator.Instance.GetDefinedSetup(GameModel.Instance.SetupIdPlayer1, GameConstants.PLAYER_1_ID),
+			UnitSetupGenerator.Instance.GetDefinedSetup(GameModel.Instance.SetupIdPlayer2, GameConstants.PLAYER_2_ID),
+			true);
+	}
+
+	protected override void OnUnitMoved()
+	{
+		switch (levelState)
+		{
+			case LevelStates.PLAYER1_WON:
+			case LevelStates.PLAYER2_WON:
+			case LevelStates.TIE:
+				if ((GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID && levelState == LevelStates.PLAYER1_WON) ||
+					(GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_2_ID && levelState == LevelStates.PLAYER2_WON))
+				{
+					GameModel.Instance.PlayedTutorial = true;
+					AchManager.Instance.SetTutorialCompleted();
+					SaveAndLoad.Instance.Save(SaveKeys.SETTINGS);
+
+					LoadLevel(GameModel.Instance.LevelToLoadAfterTutorial, false);
+				}
+				else
+				{
+					// A loss or a draw offers the tutorial again (red) or the main menu (blue).
+					interfaceManager.ShowVictoryDefeatMenu(levelState, levelEndedWithTime, levelEndedWithTotalMoves, levelEndedWithUnitsCaptured, levelEndedWithBombsDefused, levelEndedWithHighestRankKilled);
+				}
+				ResetLevelEvents();
+				break;
+			default:
+				base.OnUnitMoved();
+				break;
+		}
+	}
+
+	protected override void RetryLevel()
+	{
+		LoadLevel(Application.loadedLevelName, false);
+	}
+}
