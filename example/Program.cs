@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -76,7 +75,7 @@ public static class Program
 			case "tap": Tap(int.Parse(w[1]), int.Parse(w[2])); break;
 			case "key": EngineHost.PressKey(w[1]); Run(1 + SettleFrames); break;
 			case "wait": Run((int)Math.Ceiling(float.Parse(w[1], CultureInfo.InvariantCulture) / FrameTime)); break;
-			case "load": Application.LoadLevelAsync(w[1]); Run(1 + SettleFrames); break;
+			case "load": Load(w[1]); break;
 			case "pause": EngineHost.SendFocus(false); EngineHost.SendPause(true); break;
 			case "resume": EngineHost.SendPause(false); EngineHost.SendFocus(true); Run(SettleFrames); break;
 			case "resize": EngineHost.SetScreenSize(int.Parse(w[1]), int.Parse(w[2])); Run(SettleFrames); break;
@@ -90,6 +89,17 @@ public static class Program
 		for (int i = 0; i < frames; i++)
 		{
 			EngineHost.Frame(FrameTime);
+		}
+	}
+
+	static void Load(string scene)
+	{
+		Application.LoadLevelAsync(scene);
+		Run(1 + SettleFrames);
+		// Every scene GameBuilder knows has a camera.
+		if (Camera.main == null)
+		{
+			Console.WriteLine("no scene " + scene);
 		}
 	}
 
@@ -212,7 +222,7 @@ public static class Program
 			}
 			Console.WriteLine(row);
 		}
-		Console.WriteLine("   " + "  0  1  2  3  4  5  6  7  8  9".Substring(1));
+		Console.WriteLine("    0  1  2  3  4  5  6  7  8  9");
 	}
 
 	// The app leaves the foreground and closes: it saves, then every object is destroyed.

@@ -30,7 +30,7 @@ public class AIStrategoBoard {
 	/// {y, x} of the piece, or null when it is not on this board.
 	/// </summary>
 	public int[] getPiecePosition( AIPiece piece ) {
-		if( piece == null || pieces[piece.X,piece.Y] != piece ) return null;
+		if( pieces[piece.X,piece.Y] != piece ) return null;
 		return new int[]{ piece.Y, piece.X };
 	}
 

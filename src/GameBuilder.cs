@@ -49,6 +49,7 @@ public class GameBuilder : MonoBehaviour
 		game.AddComponent<EventManager>();
 		game.AddComponent<SoundEngine>();
 		game.AddComponent<ResourcePool>();
+		game.AddComponent<StrategoAPI>();
 
 		CampaignModel campaignModel = game.AddComponent<CampaignModel>();
 		campaignModel.campaignLevelStates = NewLevelStates(10);
@@ -315,11 +316,12 @@ public class GameBuilder : MonoBehaviour
 
 	/// <summary>
 	/// The analytics SDK's example: a ball falls on a floor, past the paddle the Horizontal axis
-	/// steers.
+	/// steers; the score keeper times each round.
 	/// </summary>
 	private void BuildAnalyticsExample()
 	{
 		BuildCamera();
+		Root("HighScore").AddComponent<GA_ExampleHighScore>();
 
 		GameObject ball = Body("Ball", new Vector3(0f, 4f, 0f), new Vector3(0.5f, 0.5f, 0.5f));
 		ball.AddComponent<Rigidbody>();

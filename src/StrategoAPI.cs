@@ -218,14 +218,13 @@ public class StrategoAPI : MonoBehaviour {
 			Plan plan = u.playerId == player ? (Plan)new TacticalDefensePlan( aiBoard, piece ) : new TrapPiecePlan( aiBoard, piece );
 			if( plan.Active ) plans.Add( plan );
 		}
-		int level = System.Math.Min( 3, System.Math.Max( 1, GameModel.Instance.DifficultyLevel ) );
-		double noise = DIFFICULTY_NOISE[level-1];
+		double noise = DIFFICULTY_NOISE[GameModel.Instance.DifficultyLevel-1];
 
 		Move best = null;
 		double bestScore = double.MinValue;
 		double bestGain = 0;
 		double[] bestValues = null;
-		foreach( UnitInfoObject u in new List<UnitInfoObject>( board.Units ) ) {
+		foreach( UnitInfoObject u in board.Units ) {
 			if( u.playerId != player ) continue;
 			foreach( int[] t in board.targets( u ) ) {
 				if( !board.moveAllowed( u, t[0], t[1] ) ) continue;
