@@ -55,7 +55,7 @@ public class GameBuilder : MonoBehaviour
 		campaignModel.campaignLevelStates = NewLevelStates(10);
 		campaignModel.campaign_1_LevelStates = NewLevelStates(15);
 
-		game.AddComponent<AchManager>().AchInfoObjects = NewAchievements();
+		game.AddComponent<AchManager>().AchInfoObjects = NewAchievements(game.transform);
 		game.AddComponent<LanguageManager>().m_LanguageType = Language;
 		game.AddComponent<AppManager>();
 		game.AddComponent<ResizeManager>();
@@ -83,7 +83,7 @@ public class GameBuilder : MonoBehaviour
 	/// One entry per AchType. Counts that AchManager passes as running totals (per level, per
 	/// piece, the steps) complete on their own value, so they keep no progress.
 	/// </summary>
-	private List<AchInfoObject> NewAchievements()
+	private List<AchInfoObject> NewAchievements(Transform icons)
 	{
 		UnitSetupConfig setups = new UnitSetupConfig();
 		List<AchInfoObject> list = new List<AchInfoObject>();
@@ -100,6 +100,9 @@ public class GameBuilder : MonoBehaviour
 			ach.gid = ach.id;
 			ach.achievementType = type;
 			ach.targetAmount = 1;
+			// The icon's art is a blank placeholder.
+			ach.icon = Add<SpriteRenderer>("Icon_" + ach.id, icons);
+			ach.icon.sprite = new Sprite();
 
 			switch (type)
 			{

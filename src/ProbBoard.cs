@@ -58,6 +58,12 @@ public class ProbBoard : MonoBehaviour
 		StrategoAPI.Instance.OnMove += OnMove;
 	}
 
+	void OnDestroy()
+	{
+		StrategoAPI.Instance.OnInitBoard -= OnInitBoardRequest;
+		StrategoAPI.Instance.OnMove -= OnMove;
+	}
+
 	private void OnInitBoardRequest(bool success, System.Collections.Generic.List<UnitInfoObject> unitInfoListPlayer1, System.Collections.Generic.List<UnitInfoObject> unitInfoListPlayer2)
 	{
 		Debug.Log("OnInitBoardRequestOnInitBoardRequest");

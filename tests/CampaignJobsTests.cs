@@ -150,6 +150,7 @@ namespace Game.Tests
 
 				// The store answers unpaid: the purchase fails and a restore finds nothing.
 				GameHost.ClearOutput();
+				GameHost.ExpectError("PurchaseCampaign Failed");
 				GameHost.Click("CampaignMenu", "UnlockCampaign1");
 				Assert.Contains("Popup: Purchase - The purchase could not be completed.", GameHost.Output);
 				Assert.False(GameHost.Active("CampaignMenu", "Menu/Campaign1PlayButton"));

@@ -54,6 +54,7 @@ namespace Game.Tests
 
 			string prefs = Path.Combine(Path.GetTempPath(), "jobtests-" + Guid.NewGuid().ToString("N") + ".json");
 			AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(prefs);
+			EngineHost.LogEnabled = true;
 			EngineHost.PrefsFile = prefs;
 			EngineHost.SceneLoader = scene => new GameObject("GameBuilder").AddComponent<GameBuilder>();
 			Application.LoadLevelAsync("MainMenu");
@@ -274,6 +275,16 @@ namespace Game.Tests
 			return square != "." && square != "~" && square != "?";
 		}
 
+		/// <summary>
+		/// An error the game logs on a path the test takes on purpose; it is let through once.
+		/// </summary>
+		public static void ExpectError(string text)
+		{
+			_expectedErrors.Add(text);
+		}
+
+		private static readonly List<string> _expectedErrors = new List<string>();
+
 		private static void ThrowGameErrors()
 		{
 			string errors;
@@ -281,6 +292,14 @@ namespace Game.Tests
 			{
 				errors = _errors.ToString();
 				_errors.Clear();
+			}
+			foreach (string expected in _expectedErrors.ToArray())
+			{
+				if (errors.Contains(expected))
+				{
+					errors = string.Join("\n", errors.Split('\n').Where(line => !line.Contains(expected))).Trim();
+					_expectedErrors.Remove(expected);
+				}
 			}
 			if (errors.Length > 0)
 			{
