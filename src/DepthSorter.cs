@@ -1,22 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Draw order by board row: z grows by one per row, so lower rows are nearer the camera and drawn
-/// in front. BoardManager.MoveUnit shifts z by the same one per row while a unit moves.
+/// Draw order by board row: z grows by one per row from unitZPos (row 0) of the BoardManager the
+/// unit is placed under, so lower rows are nearer the camera and drawn in front.
+/// BoardManager.MoveUnit shifts z by the same one per row while a unit moves.
 /// </summary>
 public class DepthSorter : MonoBehaviour
 {
-	/// <summary>
-	/// z of row 0; the same as BoardManager.unitZPos.
-	/// </summary>
-	public float baseZ = 100f;
-
 	public void SortDepth()
 	{
 		GridScript gridScript = GetComponent<GridScript>();
+		BoardManager boardManager = transform.parent.GetComponent<BoardManager>();
 
 		Vector3 pos = transform.localPosition;
-		pos.z = baseZ + gridScript.gridY;
+		pos.z = boardManager.unitZPos + gridScript.gridY;
 		transform.localPosition = pos;
 	}
 }

@@ -23,8 +23,7 @@ public class Enemy {
 	private Move shiftedBy;
 
 	/// <summary>
-	/// targetRank is the plan piece's rank as the plan knows it (-1 unknown); UnknownEnemies starts
-	/// from it and the plans refine it from the piece's rank belief.
+	/// targetRank is the plan piece's rank as the plan knows it (-1 unknown).
 	/// </summary>
 	public Enemy( double value, int x, int y, bool moved, double[] probs, int color, int targetRank, PieceValues values ) {
 		Value = value;
@@ -32,12 +31,6 @@ public class Enemy {
 		Y = y;
 		this.moved = moved;
 		this.probs = probs;
-		UnknownEnemies = targetRank < 0;
-		if( targetRank >= 0 ) {
-			UnknownEnemies = true;
-			for( int r=0;r<Pieces.NUMBER_OF_RANKS;r++ )
-				if( probs[r] > 0.02 && Move.winner( r, targetRank ) != 2 ) UnknownEnemies = false;
-		}
 	}
 
 	public double getProb( int rank ) {

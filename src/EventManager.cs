@@ -15,11 +15,6 @@ public class EventManager : MonoBehaviour
 	private static bool created = false;
 
 	/// <summary>
-	/// Counts since the last Activate(true).
-	/// </summary>
-	private Dictionary<string, int> _amounts = new Dictionary<string, int>();
-
-	/// <summary>
 	/// Lifetime counts; these are saved.
 	/// </summary>
 	private Dictionary<string, int> _totalAmounts = new Dictionary<string, int>();
@@ -40,15 +35,11 @@ public class EventManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Events are only counted while active; activating starts a new round of counts.
+	/// Events are only counted while active.
 	/// </summary>
 	public void Activate(bool active)
 	{
 		_active = active;
-		if (active)
-		{
-			_amounts.Clear();
-		}
 	}
 
 	public void SetEventOccurred(EventTypes eventType, int amount = 1, bool add = true, bool total = true)
@@ -66,7 +57,6 @@ public class EventManager : MonoBehaviour
 			return;
 		}
 
-		Change(_amounts, eventType, amount, add);
 		if (total)
 		{
 			Change(_totalAmounts, eventType, amount, add);

@@ -12,11 +12,6 @@ public class Move {
 
 	public int PieceId { get; private set; }
 
-	/// <summary>
-	/// True for moves the plans only imagine, false for the candidates AiMove weighs.
-	/// </summary>
-	public bool Hypothetical { get; private set; }
-
 	public Move( int fromX, int fromY, int toX, int toY, int color, int pieceId, bool hypothetical ) {
 		fx = fromX;
 		fy = fromY;
@@ -24,7 +19,6 @@ public class Move {
 		ty = toY;
 		Color = color;
 		PieceId = pieceId;
-		Hypothetical = hypothetical;
 	}
 
 	public int fromX() { return fx; }

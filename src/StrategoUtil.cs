@@ -74,7 +74,7 @@ public class StrategoUtil
 	public static string GetLevelTerrain()
 	{
 		string levelName = Application.loadedLevelName;
-		if (levelName.Contains("_Level_") || levelName.Contains("_QuickBattleLevel_"))
+		if (GameModel.Instance.IsBattle || GameModel.Instance.IsQuickBattle)
 		{
 			return levelName.Substring(0, levelName.IndexOf('_'));
 		}

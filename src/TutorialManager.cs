@@ -9,7 +9,8 @@ public class TutorialManager : LevelManager
 {
 	protected override void LoadLevelData()
 	{
-		// The tutorial has no save slot; nothing of a saved battle is carried in.
+		// The tutorial has no save slot; nothing of a saved battle is carried in. This also starts
+		// player 1's turn and the level's counters afresh.
 		GameModel.Instance.ResetValues();
 	}
 
@@ -28,8 +29,7 @@ public class TutorialManager : LevelManager
 		GameModel.Instance.HumanPlayerId = GameConstants.PLAYER_1_ID;
 		GameModel.Instance.Player1 = PlayerTypes.HUMAN;
 		GameModel.Instance.Player2 = PlayerTypes.AI;
-		player1 = new HumanPlayer(GameConstants.PLAYER_1_ID);
-		player2 = new AiPlayer(GameConstants.PLAYER_2_ID);
+		base.InitPlayers();
 	}
 
 	protected override void StartLevel()
@@ -37,9 +37,6 @@ public class TutorialManager : LevelManager
 		GameModel.Instance.SetupIdPlayer1 = "tutorial_red_0";
 		GameModel.Instance.SetupIdPlayer2 = "tutorial_blue_0";
 		GameModel.Instance.BattleFormationType = string.Empty;
-		GameModel.Instance.TurnPlayerId = GameConstants.PLAYER_1_ID;
-
-		ResetLevelEvents();
 
 		// Both layouts are already in board squares (blue faces red from rows 7 and 8), so they
 		// are placed as they are instead of being turned to player 2's side.
@@ -51,30 +48,27 @@ public class TutorialManager : LevelManager
 
 	protected override void OnUnitMoved()
 	{
-		switch (levelState)
+		if (LevelHasEnded())
 		{
-			case LevelStates.PLAYER1_WON:
-			case LevelStates.PLAYER2_WON:
-			case LevelStates.TIE:
-				if ((GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID && levelState == LevelStates.PLAYER1_WON) ||
-					(GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_2_ID && levelState == LevelStates.PLAYER2_WON))
-				{
-					GameModel.Instance.PlayedTutorial = true;
-					AchManager.Instance.SetTutorialCompleted();
-					SaveAndLoad.Instance.Save(SaveKeys.SETTINGS);
+			if ((GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID && levelState == LevelStates.PLAYER1_WON) ||
+				(GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_2_ID && levelState == LevelStates.PLAYER2_WON))
+			{
+				GameModel.Instance.PlayedTutorial = true;
+				AchManager.Instance.SetTutorialCompleted();
+				SaveAndLoad.Instance.Save(SaveKeys.SETTINGS);
 
-					LoadLevel(GameModel.Instance.LevelToLoadAfterTutorial, false);
-				}
-				else
-				{
-					// A loss or a draw offers the tutorial again (red) or the main menu (blue).
-					interfaceManager.ShowVictoryDefeatMenu(levelState, levelEndedWithTime, levelEndedWithTotalMoves, levelEndedWithUnitsCaptured, levelEndedWithBombsDefused, levelEndedWithHighestRankKilled);
-				}
-				ResetLevelEvents();
-				break;
-			default:
-				base.OnUnitMoved();
-				break;
+				LoadLevel(GameModel.Instance.LevelToLoadAfterTutorial, false);
+			}
+			else
+			{
+				// A loss or a draw offers the tutorial again (red) or the main menu (blue).
+				interfaceManager.ShowVictoryDefeatMenu(levelState, levelEndedWithTime, levelEndedWithTotalMoves, levelEndedWithUnitsCaptured, levelEndedWithBombsDefused, levelEndedWithHighestRankKilled);
+			}
+			ResetLevelEvents();
+		}
+		else
+		{
+			base.OnUnitMoved();
 		}
 	}
 

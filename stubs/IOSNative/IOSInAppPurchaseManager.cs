@@ -34,8 +34,6 @@ public class IOSInAppPurchaseManager
 		get { return _products; }
 	}
 
-	public bool IsStoreLoaded { get; private set; }
-
 	public void addProductId(string productId)
 	{
 		if (!_productIds.Contains(productId))
@@ -56,7 +54,6 @@ public class IOSInAppPurchaseManager
 			product.Id = productId;
 			_products.Add(product);
 		}
-		IsStoreLoaded = true;
 		OnStoreKitInitComplete(new ISN_Result(true));
 	}
 

@@ -1,5 +1,5 @@
-// Stand-in for the Spine runtime's AnimationState: which animation plays on each track, whether
-// it loops and how long it has played.
+// Stand-in for the Spine runtime's AnimationState: which animation plays on each track and whether
+// it loops.
 using System.Collections.Generic;
 
 namespace Spine
@@ -19,38 +19,9 @@ namespace Spine
 			return entry;
 		}
 
-		/// <summary>The entry on that track, or null when the track is empty.</summary>
-		public TrackEntry GetCurrent(int trackIndex)
-		{
-			return trackIndex < _tracks.Count ? _tracks[trackIndex] : null;
-		}
-
 		public void ClearTracks()
 		{
 			_tracks.Clear();
-		}
-
-		public void Update(float delta)
-		{
-			foreach (TrackEntry entry in _tracks)
-			{
-				if (entry != null)
-				{
-					entry.Time += delta;
-				}
-			}
-		}
-
-		/// <summary>A playing animation moves the skeleton out of its setup pose.</summary>
-		public void Apply(Skeleton skeleton)
-		{
-			foreach (TrackEntry entry in _tracks)
-			{
-				if (entry != null)
-				{
-					skeleton.InSetupPose = false;
-				}
-			}
 		}
 	}
 
@@ -64,7 +35,6 @@ namespace Spine
 
 		public Animation Animation { get; private set; }
 		public bool Loop { get; private set; }
-		public float Time { get; set; }
 	}
 
 	public class Animation

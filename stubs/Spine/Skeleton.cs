@@ -1,12 +1,10 @@
-// Stand-in for the Spine runtime's Skeleton: the current skin by name and whether it rests in the
-// setup pose. There are no bones or attachments.
+// Stand-in for the Spine runtime's Skeleton: the current skin by name. There are no bones or
+// attachments, so the setup pose is nothing to return to.
 namespace Spine
 {
 	public class Skeleton
 	{
 		public Skin Skin { get; private set; }
-
-		internal bool InSetupPose { get; set; } = true;
 
 		public void SetSkin(string skinName)
 		{
@@ -15,7 +13,6 @@ namespace Spine
 
 		public void SetToSetupPose()
 		{
-			InSetupPose = true;
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime's SkeletonAnimation component: keeps the skeleton's skin and the
-// animation on each track and advances them over game time; nothing is drawn.
+// animation on each track; nothing advances or is drawn.
 using UnityEngine;
 
 public class SkeletonAnimation : MonoBehaviour
@@ -32,11 +32,5 @@ public class SkeletonAnimation : MonoBehaviour
 			}
 			return _state;
 		}
-	}
-
-	void Update()
-	{
-		state.Update(Time.deltaTime * timeScale);
-		state.Apply(skeleton);
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		internal static string pendingLevel;
-		internal static AsyncOperation pendingOperation;
 
 		public static string loadedLevelName { get; internal set; } = "";
 
@@ -15,19 +14,15 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
 			pendingLevel = levelName;
-			pendingOperation = new AsyncOperation();
-			return pendingOperation;
+			return new AsyncOperation();
 		}
 
 		internal static void LoadPending()
 		{
 			if (pendingLevel == null) return;
 			string level = pendingLevel;
-			AsyncOperation operation = pendingOperation;
 			pendingLevel = null;
-			pendingOperation = null;
 			Engine.LoadScene(level);
-			operation.isDone = true;
 		}
 
 		public static void Quit()
@@ -43,6 +38,5 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; }
 	}
 }

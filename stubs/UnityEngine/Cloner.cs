@@ -15,30 +15,16 @@ namespace UnityEngine
 		internal static Object Clone(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is GameObject go) return CloneHierarchy(go, null);
-			if (original is Component c)
-			{
-				Component match = null;
-				CloneHierarchy(c.gameObject, (src, dst) => { if (src == c) match = dst; });
-				return match;
-			}
-			Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-			foreach (Type t in Chain(original.GetType()))
-				foreach (FieldInfo f in t.GetFields(InstanceFields)) f.SetValue(copy, f.GetValue(original));
-			copy.name = original.name + "(Clone)";
-			return copy;
+			if (original is GameObject go) return CloneHierarchy(go);
+			throw new ArgumentException("Only a GameObject can be instantiated here, not a " + original.GetType().Name + ".");
 		}
 
-		static GameObject CloneHierarchy(GameObject original, Action<Component, Component> onPair)
+		static GameObject CloneHierarchy(GameObject original)
 		{
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CloneNode(original, null, map, pairs);
-			foreach (var pair in pairs)
-			{
-				CopyFields(pair.Key, pair.Value, map);
-				onPair?.Invoke(pair.Key, pair.Value);
-			}
+			foreach (var pair in pairs) CopyFields(pair.Key, pair.Value, map);
 			root.name = original.name + "(Clone)";
 			if (original.activeSelf) root.SetActive(true);
 			return root;

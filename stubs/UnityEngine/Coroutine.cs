@@ -24,17 +24,15 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum Wait { Frame, Time, EndOfFrame, Child, Operation }
+		internal enum Wait { Frame, Time, EndOfFrame }
 
 		internal readonly MonoBehaviour owner;
 		internal readonly string methodName;
 		readonly IEnumerator routine;
 		internal bool done;
-		Coroutine waitingParent;
 		Wait wait;
 		int resumeFrame;
 		double resumeTime;
-		AsyncOperation operation;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -58,7 +56,6 @@ namespace UnityEngine
 			{
 				case Wait.Frame: return true;
 				case Wait.Time: return Time.timeExact >= resumeTime - 1e-6;
-				case Wait.Operation: return operation.isDone;
 				default: return false;
 			}
 		}
@@ -91,7 +88,6 @@ namespace UnityEngine
 			if (!more)
 			{
 				Stop();
-				waitingParent?.Step();
 				return;
 			}
 			object current = routine.Current;
@@ -105,20 +101,6 @@ namespace UnityEngine
 				case WaitForEndOfFrame _:
 					wait = Wait.EndOfFrame;
 					resumeFrame = Engine.inEndOfFrame ? Engine.frame + 1 : Engine.frame;
-					break;
-				case AsyncOperation op:
-					wait = Wait.Operation;
-					operation = op;
-					break;
-				case Coroutine child when !child.done:
-					wait = Wait.Child;
-					child.waitingParent = this;
-					break;
-				case IEnumerator nested:
-					wait = Wait.Child;
-					var inner = new Coroutine(owner, nested, null);
-					inner.waitingParent = this;
-					inner.Step();
 					break;
 				default:
 					wait = Wait.Frame;

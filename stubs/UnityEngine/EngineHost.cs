@@ -7,19 +7,13 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		static string prefsFile;
-
 		public static string ResourcesFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		// Setting it loads PlayerPrefs from that file; PlayerPrefs.Save writes it.
 		public static string PrefsFile
 		{
-			get { return prefsFile; }
-			set
-			{
-				prefsFile = value;
-				PlayerPrefs.LoadFrom(value);
-			}
+			get { return PlayerPrefs.FilePath; }
+			set { PlayerPrefs.LoadFrom(value); }
 		}
 
 		public static Action<string> SceneLoader { get; set; }

@@ -12,8 +12,6 @@ namespace UnityEngine
 			return value < min ? min : (value > max ? max : value);
 		}
 
-		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-
 		public static float Floor(float f) { return (float)System.Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
 		// Unity rounds halves to even, as Math.Round does.

@@ -55,14 +55,10 @@ namespace UnityEngine
 			return name + " (" + GetType().FullName + ")";
 		}
 
+		// Only GameObjects can be instantiated; other kinds throw an ArgumentException.
 		public static Object Instantiate(Object original)
 		{
 			return Cloner.Clone(original);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Cloner.Clone(original);
 		}
 
 		// Destroyed at the end of the frame (children too).

@@ -46,7 +46,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 	}
@@ -77,6 +76,11 @@ namespace UnityEngine
 			}
 
 			BoxCollider[] boxes = Object.FindObjectsOfType<BoxCollider>();
+			Rigidbody[] bodies = new Rigidbody[boxes.Length];
+			for (int i = 0; i < boxes.Length; i++)
+			{
+				bodies[i] = boxes[i].GetComponent<Rigidbody>();
+			}
 			HashSet<(BoxCollider, BoxCollider)> nowTouching = new HashSet<(BoxCollider, BoxCollider)>();
 			List<(BoxCollider, BoxCollider)> entered = new List<(BoxCollider, BoxCollider)>();
 			for (int i = 0; i < boxes.Length; i++)
@@ -85,12 +89,13 @@ namespace UnityEngine
 				{
 					BoxCollider a = boxes[i], b = boxes[j];
 					// As in Unity, a collision needs a body on at least one side.
-					if (!a.enabled || !b.enabled || a.gameObject == b.gameObject || (Body(a) == null && Body(b) == null) || !a.Overlaps(b))
+					if (!a.enabled || !b.enabled || a.gameObject == b.gameObject || (bodies[i] == null && bodies[j] == null) || !a.Overlaps(b))
 					{
 						continue;
 					}
+					// Engine.objects only appends, so a pair always comes in the same order.
 					nowTouching.Add((a, b));
-					if (!_touching.Contains((a, b)) && !_touching.Contains((b, a)))
+					if (!_touching.Contains((a, b)))
 					{
 						entered.Add((a, b));
 					}
@@ -101,16 +106,9 @@ namespace UnityEngine
 
 			foreach ((BoxCollider a, BoxCollider b) in entered)
 			{
-				Vector3 va = Body(a) != null ? Body(a).velocity : Vector3.zero;
-				Vector3 vb = Body(b) != null ? Body(b).velocity : Vector3.zero;
-				a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b, relativeVelocity = vb - va }, SendMessageOptions.DontRequireReceiver);
-				b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = a, relativeVelocity = va - vb }, SendMessageOptions.DontRequireReceiver);
+				a.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b }, SendMessageOptions.DontRequireReceiver);
+				b.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = a }, SendMessageOptions.DontRequireReceiver);
 			}
-		}
-
-		private static Rigidbody Body(Collider c)
-		{
-			return c.GetComponent<Rigidbody>();
 		}
 	}
 }

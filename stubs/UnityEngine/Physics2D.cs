@@ -25,7 +25,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
 
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 
@@ -53,7 +52,6 @@ namespace UnityEngine
 				if (hit.collider == null || z < bestZ)
 				{
 					hit.collider = box;
-					hit.point = origin;
 					bestZ = z;
 				}
 			}

@@ -10,6 +10,11 @@ namespace UnityEngine
 		private static Dictionary<string, string> _values = new Dictionary<string, string>();
 		private static string _file;
 
+		internal static string FilePath
+		{
+			get { return _file; }
+		}
+
 		internal static void LoadFrom(string file)
 		{
 			_file = file;

@@ -16,11 +16,8 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		public EventSystem eventSystem { get; private set; }
-
 		public BaseEventData(EventSystem eventSystem)
 		{
-			this.eventSystem = eventSystem;
 		}
 	}
 

@@ -20,21 +20,12 @@ namespace UnityEngine.UI
 
 	public class Selectable : MonoBehaviour
 	{
-		private bool _pointerDown;
-
-		protected bool IsPressed()
-		{
-			return _pointerDown;
-		}
-
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{
-			_pointerDown = true;
 		}
 
 		public virtual void OnPointerUp(PointerEventData eventData)
 		{
-			_pointerDown = false;
 		}
 	}
 
@@ -45,23 +36,17 @@ namespace UnityEngine.UI
 	public class ScrollRect : MonoBehaviour
 	{
 		public RectTransform content;
-		public Vector2 velocity;
-
-		internal bool dragging { get; private set; }
 
 		public virtual void OnBeginDrag(PointerEventData eventData)
 		{
-			dragging = true;
 		}
 
 		public virtual void OnEndDrag(PointerEventData eventData)
 		{
-			dragging = false;
 		}
 
 		public void StopMovement()
 		{
-			velocity = Vector2.zero;
 		}
 	}
 }
