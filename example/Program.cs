@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -92,72 +91,45 @@ public static class Program
 		}
 	}
 
+	// Only the scenes that nothing in the game opens; the others are reached by playing.
 	static void Load(string scene)
 	{
-		Application.LoadLevelAsync(scene);
-		Run(1 + SettleFrames);
-		// Every scene GameBuilder knows has a camera.
-		if (Camera.main == null)
+		if (scene != "AIBattle" && scene != "GA_Example")
 		{
-			Console.WriteLine("no scene " + scene);
-		}
-	}
-
-	// click OBJECT METHOD [ARG...]: what a button does, a public method on a component of the object.
-	static void Click(string[] w)
-	{
-		GameObject target = null;
-		foreach (Transform t in Object.FindObjectsOfType<Transform>())
-		{
-			if (t.name == w[1] || t.name == w[1] + "(Clone)")
-			{
-				target = t.gameObject;
-				break;
-			}
-		}
-		if (target == null)
-		{
-			Console.WriteLine("no active object " + w[1]);
+			Console.WriteLine("load opens AIBattle or GA_Example only");
 			return;
 		}
+		Application.LoadLevelAsync(scene);
+		Run(1 + SettleFrames);
+	}
 
-		int given = w.Length - 3;
-		foreach (Component c in target.GetComponents<Component>())
+	// click NAME: a finger on the active UI object NAME, or Parent/Child where a name is not unique.
+	static void Click(string[] w)
+	{
+		string[] path = w[1].Split('/');
+		foreach (Transform t in Object.FindObjectsOfType<Transform>())
 		{
-			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+			if (Matches(t, path) && EngineHost.Click(t.gameObject))
 			{
-				ParameterInfo[] ps = m.GetParameters();
-				if (m.Name != w[2] || ps.Length < given || (ps.Length > given && !ps[given].IsOptional))
-				{
-					continue;
-				}
-				object[] values = new object[ps.Length];
-				for (int i = 0; i < ps.Length; i++)
-				{
-					values[i] = i < given ? Parse(w[3 + i], ps[i].ParameterType) : ps[i].DefaultValue;
-				}
-				try
-				{
-					m.Invoke(c, values);
-				}
-				catch (TargetInvocationException e)
-				{
-					Console.WriteLine("error: " + e.InnerException.Message);
-				}
 				Run(SettleFrames);
 				return;
 			}
 		}
-		Console.WriteLine("no public method " + w[2] + " on " + w[1]);
+		Console.WriteLine("no button " + w[1]);
 	}
 
-	static object Parse(string text, Type type)
+	// The object's name, and its parents' names before it, are the path's (an instantiated menu
+	// is "Name(Clone)").
+	static bool Matches(Transform t, string[] path)
 	{
-		if (type.IsEnum)
+		for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
 		{
-			return Enum.Parse(type, text, true);
+			if (t == null || t.name.Replace("(Clone)", "") != path[i])
+			{
+				return false;
+			}
 		}
-		return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		return true;
 	}
 
 	// tap X Y: presses and releases the mouse over board square X,Y.
@@ -181,7 +153,8 @@ public static class Program
 		Console.WriteLine("no square " + x + " " + y);
 	}
 
-	// The open menus' texts, then the board from row 9 down to row 0.
+	// The open menus' texts and buttons, the buttons outside menus, then the board from row 9
+	// down to row 0.
 	static void Show()
 	{
 		foreach (MenuBase menu in Object.FindObjectsOfType<MenuBase>())
@@ -195,6 +168,12 @@ public static class Program
 				}
 			}
 			Console.WriteLine("[" + menu.name.Replace("(Clone)", "") + "] " + texts);
+			Console.WriteLine("  buttons:" + Buttons(menu.GetComponentsInChildren<Selectable>()));
+		}
+		string others = Buttons(Array.FindAll(Object.FindObjectsOfType<Selectable>(), b => !InMenu(b.transform)));
+		if (others.Length > 0)
+		{
+			Console.WriteLine("[buttons]" + others);
 		}
 
 		BoardManager board = Object.FindObjectOfType<BoardManager>();
@@ -223,6 +202,32 @@ public static class Program
 			Console.WriteLine(row);
 		}
 		Console.WriteLine("    0  1  2  3  4  5  6  7  8  9");
+	}
+
+	// The names of those a finger can press: enabled and interactable.
+	static string Buttons(Selectable[] selectables)
+	{
+		StringBuilder names = new StringBuilder();
+		foreach (Selectable b in selectables)
+		{
+			if (b.enabled && b.interactable)
+			{
+				names.Append(' ').Append(b.name);
+			}
+		}
+		return names.ToString();
+	}
+
+	static bool InMenu(Transform t)
+	{
+		for (; t != null; t = t.parent)
+		{
+			if (t.GetComponent<MenuBase>() != null)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	// The app leaves the foreground and closes: it saves, then every object is destroyed.

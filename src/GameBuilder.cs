@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Reflection;
@@ -185,13 +186,13 @@ public class GameBuilder : MonoBehaviour
 		startMenu.logo = Add<Image>("Logo", menu);
 		startMenu.flags = Add<Image>("Flags", menu);
 		startMenu.subTitle = Add<Text>("SubTitle", menu);
-		startMenu.campaignButton = Button("CampaignButton", menu, "CAMPAIGN");
-		startMenu.battleButton = Button("BattleButton", menu, "BATTLE");
-		startMenu.quickBattleButton = Button("QuickBattleButton", menu, "QUICK_BATTLE");
-		startMenu.statisticsButton = Button("StatisticsButton", menu, "STATISTICS");
-		startMenu.achievementsButton = Button("AchievementsButton", menu, "ACHIEVEMENTS");
-		startMenu.settingsButton = Button("SettingsButton", menu, "OPTIONS");
-		startMenu.closeButton = Child("CloseButton", menu);
+		startMenu.campaignButton = Button("CampaignButton", menu, "CAMPAIGN", startMenu.CampaignClicked);
+		startMenu.battleButton = Button("BattleButton", menu, "BATTLE", startMenu.BattleClicked);
+		startMenu.quickBattleButton = Button("QuickBattleButton", menu, "QUICK_BATTLE", startMenu.QuickBattleClicked);
+		startMenu.statisticsButton = Button("StatisticsButton", menu, "STATISTICS", startMenu.StatisticsClicked);
+		startMenu.achievementsButton = Button("AchievementsButton", menu, "ACHIEVEMENTS", startMenu.AchievementsClicked);
+		startMenu.settingsButton = Button("SettingsButton", menu, "OPTIONS", startMenu.SettingsClicked);
+		startMenu.closeButton = Pressable("CloseButton", menu, startMenu.CloseClicked);
 
 		DifficultyButton difficultyButton = Add<DifficultyButton>("DifficultyButton", menu);
 		difficultyButton.star1 = Child("Star1", difficultyButton.transform).transform;
@@ -200,11 +201,11 @@ public class GameBuilder : MonoBehaviour
 		startMenu.difficultyButton = difficultyButton.transform;
 
 		startMenu.campaignUpsell = Add<CampaignUpsellScript>("CampaignUpsell", menu).gameObject;
+		MainMenu mainMenu = Root("MainMenu").AddComponent<MainMenu>();
+		mainMenu.startMenu = startMenu;
 		// A private serialized field, which a scene would fill.
 		typeof(StartMenu).GetField("UpsellMultiplayer", BindingFlags.NonPublic | BindingFlags.Instance)
-			.SetValue(startMenu, Add<UITweenScript>("UpsellMultiplayer", menu));
-
-		Root("MainMenu").AddComponent<MainMenu>().startMenu = startMenu;
+			.SetValue(startMenu, Pressable("UpsellMultiplayer", menu, mainMenu.UpsellMultiplayerClicked).AddComponent<UITweenScript>());
 	}
 
 	/// <summary>
@@ -357,10 +358,10 @@ public class GameBuilder : MonoBehaviour
 		InterfaceManager interfaceManager = Root("InterfaceManager").AddComponent<InterfaceManager>();
 		Transform parent = interfaceManager.transform;
 		interfaceManager.menuHolder = Child("MenuHolder", parent);
-		interfaceManager.graveyardButton = Child("GraveyardButton", parent);
-		interfaceManager.pauseButton = Child("PauseButton", parent);
-		interfaceManager.mainMenuButton = Child("MainMenuButton", parent);
-		interfaceManager.quitButton = Child("QuitButton", parent);
+		interfaceManager.graveyardButton = Pressable("GraveyardButton", parent, interfaceManager.ShowGaveyardMenu);
+		interfaceManager.pauseButton = Pressable("PauseButton", parent, interfaceManager.ShowPauseMenu);
+		interfaceManager.mainMenuButton = Pressable("MainMenuButton", parent, interfaceManager.MainMenuClicked);
+		interfaceManager.quitButton = Pressable("QuitButton", parent, interfaceManager.QuitButtonClicked);
 
 		interfaceManager.loader = Add<Loader>("Loader", parent);
 		interfaceManager.loader.icon = Add<Image>("Icon", interfaceManager.loader.transform);
@@ -432,10 +433,20 @@ public class GameBuilder : MonoBehaviour
 		return text;
 	}
 
-	private Image Button(string name, Transform parent, string key)
+	private Image Button(string name, Transform parent, string key, UnityAction click)
 	{
-		Image image = Add<Image>(name, parent);
+		Image image = Pressable(name, parent, click).AddComponent<Image>();
 		Label(image.transform, key);
 		return image;
+	}
+
+	/// <summary>
+	/// A child with a Button whose click calls what a scene would wire to it.
+	/// </summary>
+	private GameObject Pressable(string name, Transform parent, UnityAction click)
+	{
+		GameObject child = Child(name, parent);
+		child.AddComponent<Button>().onClick.AddListener(click);
+		return child;
 	}
 }

@@ -190,8 +190,11 @@ namespace Game.Tests
 			Bot.PlayTurn();
 			GameHost.RunUntil(Bot.HumanToMove, 10f, "the computer's answer");
 
-			GameHost.Click("InterfaceManager", "ShowPauseMenu");
+			Assert.True(GameHost.Press("PauseButton"));
 			Assert.Equal("Pause | Resume | Retry | Options | Guide | Achievements | Main menu", GameHost.Texts("PauseMenuNoOfferADraw"));
+			// The menu catches the finger: a turn tapped under it moves nothing.
+			Bot.PlayTurn();
+			Assert.Equal(1, GameModel.Instance.LevelTotalMoves);
 			GameHost.Click("PauseMenuNoOfferADraw", "GuideClicked");
 			Assert.False(GameHost.IsOpen("PauseMenuNoOfferADraw"));
 			Assert.StartsWith("Guide | Capture the enemy flag", GameHost.Texts("GuideMenu"));
@@ -234,6 +237,9 @@ namespace Game.Tests
 			GameHost.Run(2);
 			Assert.False(GameHost.IsOpen("GraveyardButton"));
 			Assert.True(GameHost.Active("GraveyardLandscapeMenu", "Menu/BackgroundLeft/Grass"));
+			// Beside the board, it leaves the board to the finger.
+			Bot.PlayTurn();
+			GameHost.RunUntil(Bot.HumanToMove, 10f, "the computer's answer");
 			EngineHost.SetScreenSize(768, 1024);
 			GameHost.Run(2);
 			Assert.False(GameHost.IsOpen("GraveyardLandscapeMenu"));

@@ -60,6 +60,7 @@ namespace Game.Tests
 
 		public static void PlayTurn()
 		{
+			CloseTip();
 			int human = GameModel.Instance.HumanPlayerId;
 			_at = GameHost.Units().ToDictionary(u => (u.infoObject.x, u.infoObject.y), u => u.infoObject);
 			_lakes = new HashSet<(int, int)>(UnityEngine.Object.FindObjectOfType<BoardManager>()
@@ -90,6 +91,7 @@ namespace Game.Tests
 			foreach (var move in moves.OrderByDescending(m => m.score))
 			{
 				GameHost.Tap(move.unit.x, move.unit.y);
+				CloseTip();
 				if (GameHost.Tile(move.x, move.y).Highlighted)
 				{
 					GameHost.Tap(move.x, move.y);
@@ -97,6 +99,15 @@ namespace Game.Tests
 				}
 			}
 			throw new InvalidOperationException("the bot found no move");
+		}
+
+		/// <summary>A tip over the board is read and closed, as the player does.</summary>
+		private static void CloseTip()
+		{
+			if (GameHost.IsOpen("DefaultMenu"))
+			{
+				GameHost.Press("DefaultOkButton");
+			}
 		}
 
 		private static double Score(UnitInfoObject u, int x, int y, UnitInfoObject target, Dictionary<UnitInfoObject, int> threat, int enemyToFlag)

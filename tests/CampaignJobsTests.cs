@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -19,7 +18,7 @@ namespace Game.Tests
 
 		private static void TapLevel(int level)
 		{
-			GameHost.Click(level.ToString(), "OnPointerUp", new PointerEventData(EventSystem.current));
+			Assert.True(GameHost.Press(level.ToString()));
 			GameHost.Run(4);
 		}
 
@@ -59,6 +58,10 @@ namespace Game.Tests
 			Assert.True(GameHost.Active("9", "ImageBrown"));
 			GameHost.Click("StoryMenu", "ClosePressed");
 
+			// A locked level's button opens nothing.
+			TapLevel(1);
+			Assert.Equal("Campaign_0_0", Application.loadedLevelName);
+			Assert.False(GameHost.IsOpen("StoryMenu"));
 			TapLevel(0);
 			Assert.Contains("STORY_0_1", GameHost.Texts("StoryMenu"));
 			string[,] board = GameHost.Board();
@@ -151,9 +154,10 @@ namespace Game.Tests
 				// The store answers unpaid: the purchase fails and a restore finds nothing.
 				GameHost.ClearOutput();
 				GameHost.ExpectError("PurchaseCampaign Failed");
-				GameHost.Click("CampaignMenu", "UnlockCampaign1");
+				Assert.True(GameHost.Press("Campaign1UnlockButton"));
 				Assert.Contains("Popup: Purchase - The purchase could not be completed.", GameHost.Output);
-				Assert.False(GameHost.Active("CampaignMenu", "Menu/Campaign1PlayButton"));
+				Assert.False(GameHost.Press("Campaign1PlayButton"));
+				Assert.Equal("MainMenu", Application.loadedLevelName);
 				GameHost.Click("CampaignMenu", "ClosePressed");
 				GameHost.Click("StartMenu", "SettingsClicked");
 				GameHost.Click("OptionsMenu", "RestorePurchasesPressed");
@@ -183,7 +187,7 @@ namespace Game.Tests
 				Assert.True(CampaignModel.Instance.GetCampaignBought(1));
 
 				GameHost.Click("StartMenu", "CampaignClicked");
-				GameHost.Click("CampaignMenu", "StartCampaign", 1);
+				Assert.True(GameHost.Press("Campaign1PlayButton"));
 				Assert.Equal("Campaign_1_0", Application.loadedLevelName);
 				Assert.True(GameHost.Active("0", "ImageBlue"));
 				Assert.True(GameHost.Active("14", "ImageBrown"));

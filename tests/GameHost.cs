@@ -166,6 +166,21 @@ namespace Game.Tests
 			throw new InvalidOperationException("no active " + name + " with a public " + method);
 		}
 
+		/// <summary>
+		/// A finger on the named active button, as the example host's click: false where there is
+		/// none to press.
+		/// </summary>
+		public static bool Press(string name)
+		{
+			GameObject button = Find(name);
+			if (button == null || !EngineHost.Click(button))
+			{
+				return false;
+			}
+			Run(6);
+			return true;
+		}
+
 		private static object Convert(object value, Type type)
 		{
 			if (value == null || type.IsInstanceOfType(value))

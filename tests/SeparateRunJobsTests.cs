@@ -43,7 +43,7 @@ namespace Game.Tests
 		public void Dutch_TheMenusSpeakDutch()
 		{
 			string prefs = NewPrefsFile();
-			string output = RunExample(prefs, "--language Dutch", "show", "click StartMenu SettingsClicked", "show");
+			string output = RunExample(prefs, "--language Dutch", "show", "click SettingsButton", "show");
 			File.Delete(prefs);
 			Assert.Contains("[StartMenu] Campagne | Veldslag | Snelle veldslag | Statistieken | Prestaties | Opties", output);
 			Assert.Contains("[OptionsMenu] Opties | Geluid | Muziek", output);
@@ -56,10 +56,10 @@ namespace Game.Tests
 			try
 			{
 				// The first battle starts with the tutorial; one piece moves, then the app closes.
-				string first = RunExample(prefs, "", "click StartMenu BattleClicked", "tap 2 5", "tap 2 6", "wait 2");
+				string first = RunExample(prefs, "", "click BattleButton", "tap 2 5", "tap 2 6", "wait 2");
 				Assert.DoesNotContain("error", first);
 
-				string second = RunExample(prefs, "", "click StartMenu StatisticsClicked", "show");
+				string second = RunExample(prefs, "", "click StatisticsButton", "show");
 				Assert.Contains("| Total moves | 1", second);
 			}
 			finally

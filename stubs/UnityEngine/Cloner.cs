@@ -117,8 +117,10 @@ namespace UnityEngine
 				foreach (object item in (IList)value) copy.Add(CopyValue(item, map, depth));
 				return copy;
 			}
-			// A [Serializable] class of the game is copied by value, as Unity does (depth-limited).
-			if (!t.IsValueType && t.Assembly != typeof(Object).Assembly && t.IsDefined(typeof(SerializableAttribute), false) && depth < 7)
+			// A [Serializable] class (of the game, or an event's persistent call) is copied by value,
+			// as Unity does (depth-limited).
+			if (!t.IsValueType && (t.Assembly != typeof(Object).Assembly || typeof(Events.UnityEvent).IsAssignableFrom(t))
+				&& t.IsDefined(typeof(SerializableAttribute), false) && depth < 7)
 			{
 				object copy = RuntimeHelpers.GetUninitializedObject(t);
 				ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);

@@ -1,7 +1,10 @@
 // Stand-in for the Unity engine: the host interface (not a Unity API). The host runs frames,
-// feeds input and screen size, and builds each scene through SceneLoader.
+// feeds input, clicks and screen size, and builds each scene through SceneLoader.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -57,6 +60,35 @@ namespace UnityEngine
 		public static void SetMouse(Vector3 screenPosition, bool down, bool up)
 		{
 			Input.SetMouse(screenPosition, down, up);
+		}
+
+		// A finger on a UI object: pointer down, pointer up and click, as the event system sends them
+		// to the object's enabled selectables; an exception is printed, as Unity logs it. False
+		// where the object has none.
+		public static bool Click(GameObject target)
+		{
+			List<Selectable> selectables = new List<Selectable>();
+			foreach (Selectable s in target.GetComponents<Selectable>())
+				if (s.enabled && s.gameObject.activeInHierarchy) selectables.Add(s);
+			if (selectables.Count == 0) return false;
+			PointerEventData data = new PointerEventData(EventSystem.current);
+			foreach (Selectable s in selectables) Execute(() => s.OnPointerDown(data));
+			foreach (Selectable s in selectables) Execute(() => s.OnPointerUp(data));
+			foreach (Selectable s in selectables)
+				if (s is Button button) Execute(() => button.OnPointerClick(data));
+			return true;
+		}
+
+		static void Execute(Action handler)
+		{
+			try
+			{
+				handler();
+			}
+			catch (Exception e)
+			{
+				Engine.ReportException(e);
+			}
 		}
 
 		public static void PressKey(string key)

@@ -198,16 +198,41 @@ namespace UnityEngine
 			set { sizeDeltaValue = value; }
 		}
 
-		// Centred on the pivot; its size is sizeDelta (anchors are not modelled).
+		// Anchors apart stretch the rect over that share of the parent's rect; a rect that is not
+		// inside another stretches over the screen, as under the root canvas.
+		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+
+		// Centred on the pivot; its size is sizeDelta plus the anchors' stretch.
 		public Rect rect
 		{
-			get { return new Rect(-sizeDeltaValue.x / 2f, -sizeDeltaValue.y / 2f, sizeDeltaValue.x, sizeDeltaValue.y); }
+			get
+			{
+				Vector2 outer = parent is RectTransform p ? new Vector2(p.rect.width, p.rect.height) : new Vector2(Screen.width, Screen.height);
+				float width = sizeDeltaValue.x + outer.x * (anchorMax.x - anchorMin.x);
+				float height = sizeDeltaValue.y + outer.y * (anchorMax.y - anchorMin.y);
+				return new Rect(-width / 2f, -height / 2f, width, height);
+			}
+		}
+
+		// Whether the world point lies in the rect as placed and scaled in the world.
+		internal bool Contains(Vector2 point)
+		{
+			Rect r = rect;
+			Vector3 centre = position;
+			Vector3 scale = lossyScale;
+			return Mathf.Abs(point.x - centre.x) <= Mathf.Abs(r.width * scale.x) / 2f && Mathf.Abs(point.y - centre.y) <= Mathf.Abs(r.height * scale.y) / 2f;
 		}
 
 		internal override void CopyLocal(Transform source)
 		{
 			base.CopyLocal(source);
-			if (source is RectTransform rt) sizeDeltaValue = rt.sizeDeltaValue;
+			if (source is RectTransform rt)
+			{
+				sizeDeltaValue = rt.sizeDeltaValue;
+				anchorMin = rt.anchorMin;
+				anchorMax = rt.anchorMax;
+			}
 		}
 	}
 }

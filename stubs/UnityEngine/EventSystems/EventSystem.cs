@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: UnityEngine.EventSystems. This host has no UI pointer, so
-// nothing is ever under one.
+// Stand-in for the Unity engine: UnityEngine.EventSystems. A UI element catches the pointer where
+// it is an enabled Graphic on an active object whose RectTransform's rect lies under it.
+using UnityEngine.UI;
+
 namespace UnityEngine.EventSystems
 {
 	public class EventSystem
@@ -8,8 +10,19 @@ namespace UnityEngine.EventSystems
 
 		public static EventSystem current { get { return _current; } }
 
+		// Pointer -1 is the mouse, 0 and up the touches.
 		public bool IsPointerOverGameObject(int pointerId)
 		{
+			Vector2 screen = pointerId < 0 ? new Vector2(Input.mousePosition.x, Input.mousePosition.y) : Input.touches[pointerId].position;
+			// The UI lies in the world as the camera maps it: screen pixels around the screen's centre.
+			Vector2 point = new Vector2(screen.x - Screen.width / 2f, screen.y - Screen.height / 2f);
+			foreach (Graphic graphic in Object.FindObjectsOfType<Graphic>())
+			{
+				if (graphic.enabled && graphic.transform is RectTransform rect && rect.Contains(point))
+				{
+					return true;
+				}
+			}
 			return false;
 		}
 	}

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.UI (state only, nothing is drawn).
+// Stand-in for the Unity engine: UnityEngine.UI (nothing is drawn; a button runs its click).
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -20,6 +21,8 @@ namespace UnityEngine.UI
 
 	public class Selectable : MonoBehaviour
 	{
+		public bool interactable = true;
+
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{
 		}
@@ -31,6 +34,21 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable
 	{
+		[System.Serializable]
+		public class ButtonClickedEvent : UnityEvent
+		{
+		}
+
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		// A click runs onClick only while the button is active, enabled and interactable.
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (enabled && gameObject.activeInHierarchy && interactable)
+			{
+				onClick.Invoke();
+			}
+		}
 	}
 
 	public class ScrollRect : MonoBehaviour
