@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -30,8 +31,10 @@ public static class Program
 				case "--language": GameBuilder.Language = (LanguageTypes)Enum.Parse(typeof(LanguageTypes), args[++i], true); break;
 				case "--debug": EngineHost.IsDebugBuild = true; break;
 				case "--log": EngineHost.LogEnabled = true; break;
+				// As a player who declined the platform's sign-in: its achievement service answers nothing.
+				case "--signed-out": SocialPlatform.IsSignedIn = false; break;
 				default:
-					Console.Error.WriteLine("usage: Example [--prefs FILE] [--seed N] [--language English|Dutch] [--debug] [--log]");
+					Console.Error.WriteLine("usage: Example [--prefs FILE] [--seed N] [--language English|Dutch] [--debug] [--log] [--signed-out]");
 					return 2;
 			}
 		}
@@ -74,6 +77,8 @@ public static class Program
 			case "click": Click(w); break;
 			case "tap": Tap(int.Parse(w[1]), int.Parse(w[2])); break;
 			case "key": EngineHost.PressKey(w[1]); Run(1 + SettleFrames); break;
+			// Held until changed, as an arrow key held down.
+			case "axis": EngineHost.SetAxis(w[1], Mathf.Clamp(float.Parse(w[2], CultureInfo.InvariantCulture), -1f, 1f)); Run(SettleFrames); break;
 			case "wait": Run((int)Math.Ceiling(float.Parse(w[1], CultureInfo.InvariantCulture) / FrameTime)); break;
 			case "load": Load(w[1]); break;
 			case "pause": EngineHost.SendFocus(false); EngineHost.SendPause(true); break;
@@ -181,7 +186,8 @@ public static class Program
 		Console.WriteLine("no square " + x + " " + y);
 	}
 
-	// The open menus' texts, then the board from row 9 down to row 0.
+	// The open menus' texts, the texts outside menus, the campaign map, the analytics example, with
+	// a debug build the ProbBoard, then the board from row 9 down to row 0.
 	static void Show()
 	{
 		foreach (MenuBase menu in Object.FindObjectsOfType<MenuBase>())
@@ -196,6 +202,10 @@ public static class Program
 			}
 			Console.WriteLine("[" + menu.name.Replace("(Clone)", "") + "] " + texts);
 		}
+		ShowTexts();
+		ShowMap();
+		ShowExample();
+		ShowProbBoard();
 
 		BoardManager board = Object.FindObjectOfType<BoardManager>();
 		if (board == null)
@@ -223,6 +233,107 @@ public static class Program
 			Console.WriteLine(row);
 		}
 		Console.WriteLine("    0  1  2  3  4  5  6  7  8  9");
+	}
+
+	// The shown texts outside menus by the root they are under, e.g. the credits and PlanDebug;
+	// a text faded out (colour alpha 0) is not shown, and those on the board and the ProbBoard
+	// are in their grids.
+	static void ShowTexts()
+	{
+		List<string> roots = new List<string>();
+		Dictionary<string, StringBuilder> texts = new Dictionary<string, StringBuilder>();
+		foreach (Text text in Object.FindObjectsOfType<Text>())
+		{
+			if (!text.enabled || string.IsNullOrEmpty(text.text) || text.color.a <= 0f)
+			{
+				continue;
+			}
+			Transform root = text.transform;
+			bool elsewhere = false;
+			for (Transform t = text.transform; t != null; t = t.parent)
+			{
+				elsewhere |= t.GetComponent<MenuBase>() != null || t.GetComponent<BoardManager>() != null || t.GetComponent<ProbBoard>() != null;
+				root = t;
+			}
+			if (elsewhere)
+			{
+				continue;
+			}
+			if (!texts.ContainsKey(root.name))
+			{
+				roots.Add(root.name);
+				texts[root.name] = new StringBuilder();
+			}
+			StringBuilder line = texts[root.name];
+			line.Append(line.Length > 0 ? " | " : "").Append(text.text.Replace("\n", " "));
+		}
+		foreach (string root in roots)
+		{
+			Console.WriteLine("[" + root + "] " + texts[root]);
+		}
+	}
+
+	// While the campaign map is shown: each level button as its images show it, and the flag.
+	static void ShowMap()
+	{
+		CampaignLevelButton[] buttons = Object.FindObjectsOfType<CampaignLevelButton>();
+		if (buttons.Length == 0)
+		{
+			return;
+		}
+		Array.Sort(buttons, (a, b) => int.Parse(a.name).CompareTo(int.Parse(b.name)));
+		List<string> levels = new List<string>();
+		foreach (CampaignLevelButton button in buttons)
+		{
+			string state = Shows(button, "ImageBrown") ? "locked" : Shows(button, "ImageRed") ? "completed" : Shows(button, "ImageBlue") ? "open" : "-";
+			levels.Add(button.name + " " + state + (Shows(button, "Flag") ? " flag" : ""));
+		}
+		Console.WriteLine("[CampaignMap] " + string.Join(" | ", levels));
+	}
+
+	static bool Shows(Component parent, string child)
+	{
+		Transform t = parent.transform.FindChild(child);
+		return t != null && t.gameObject.activeInHierarchy;
+	}
+
+	// The analytics SDK's example: where the ball and the paddle are.
+	static void ShowExample()
+	{
+		GA_ExampleController paddle = Object.FindObjectOfType<GA_ExampleController>();
+		if (paddle == null)
+		{
+			return;
+		}
+		GA_ExampleBall ball = Object.FindObjectOfType<GA_ExampleBall>();
+		Console.WriteLine("[GA_Example] Ball " + (ball == null ? "gone" : ball.transform.position.ToString()) + " | Paddle " + paddle.transform.position);
+	}
+
+	// With a debug build: the player's belief, in percent, of each enemy piece's rank that the
+	// ProbBoard shows, row 9 on top; "." where it shows none.
+	static void ShowProbBoard()
+	{
+		ProbBoard probBoard = Object.FindObjectOfType<ProbBoard>();
+		if (probBoard == null)
+		{
+			return;
+		}
+		string[,] squares = new string[10, 10];
+		foreach (ProbSquare square in probBoard.GetComponentsInChildren<ProbSquare>())
+		{
+			squares[square.x, square.y] = square.text.gameObject.activeInHierarchy ? square.text.text : ".";
+		}
+		Console.WriteLine("[ProbBoard]");
+		for (int y = 9; y >= 0; y--)
+		{
+			StringBuilder row = new StringBuilder(y + " ");
+			for (int x = 0; x < 10; x++)
+			{
+				row.Append((squares[x, y] ?? " ").PadLeft(4));
+			}
+			Console.WriteLine(row);
+		}
+		Console.WriteLine("     0   1   2   3   4   5   6   7   8   9");
 	}
 
 	// The app leaves the foreground and closes: it saves, then every object is destroyed.

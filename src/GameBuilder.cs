@@ -318,8 +318,8 @@ public class GameBuilder : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The analytics SDK's example: a ball falls on a floor, past the paddle the Horizontal axis
-	/// steers; the score keeper times each round.
+	/// The analytics SDK's example: a ball bounces between the walls and the paddle the Horizontal
+	/// axis steers; past the paddle it falls on the floor, which ends the round the score keeper times.
 	/// </summary>
 	private void BuildAnalyticsExample()
 	{
@@ -337,6 +337,10 @@ public class GameBuilder : MonoBehaviour
 		GameObject floor = Body("Floor", new Vector3(0f, -5f, 0f), new Vector3(20f, 1f, 1f));
 		floor.AddComponent<Renderer>();
 		floor.AddComponent<GA_ExampleFloor>();
+
+		Body("Ceiling", new Vector3(0f, 6f, 0f), new Vector3(20f, 1f, 1f));
+		Body("WallLeft", new Vector3(-6f, 0f, 0f), new Vector3(1f, 12f, 1f));
+		Body("WallRight", new Vector3(6f, 0f, 0f), new Vector3(1f, 12f, 1f));
 	}
 
 	private GameObject Body(string name, Vector3 position, Vector3 size)

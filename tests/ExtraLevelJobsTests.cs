@@ -77,21 +77,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnalyticsExample_PaddleFollowsTheAxis_BallOnTheFloorEndsTheRound()
+		public void AnalyticsExample_ThePaddleKeepsTheBallUp_BallOnTheFloorEndsTheRound()
 		{
 			GameHost.Load("GA_Example");
 			Assert.Equal(Color.red, GameHost.Find("Floor").GetComponent<Renderer>().material.color);
+
+			// Held still under the falling ball, the paddle sends it back up: the round goes on.
+			GameHost.ClearOutput();
+			GameHost.Wait(10f);
+			Assert.DoesNotContain("Game over", GameHost.Output);
+			Assert.True(GameHost.Find("Ball").transform.position.y > -2f);
+
 			EngineHost.SetAxis("Horizontal", 1f);
 			try
 			{
-				GameHost.ClearOutput();
 				GameHost.Wait(1f);
 				Assert.True(GameHost.Find("Paddle").transform.position.x > 0.5f);
 
-				GameHost.RunUntil(() => GameHost.Output.Contains("Game over"), 15f, "the ball on the floor");
+				// The ball comes back from the ceiling past the paddle, and the floor ends the round.
+				GameHost.RunUntil(() => GameHost.Output.Contains("Game over"), 20f, "the ball on the floor");
 				GameHost.Run(1);
 				Assert.Null(GameHost.Find("Ball"));
-				Assert.Matches("Game over at .*: score 8, best \\d+", GameHost.Output);
+				Assert.Matches("Game over at .*: score 2\\d, best \\d+", GameHost.Output);
 			}
 			finally
 			{

@@ -50,6 +50,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ShowOutsideMenus_MapDebugViewsExampleCredits_SignedOut()
+		{
+			string prefs = NewPrefsFile();
+			string output = RunExample(prefs, "--debug --signed-out --seed 7",
+				"click StartMenu AchievementsClicked", "show",
+				"load Campaign_0_0", "show",
+				"load AIBattle", "tap 1 1", "tap 1 2", "wait 2", "show",
+				"load GA_Example", "axis Horizontal 1", "wait 1", "show",
+				"load Credits", "wait 1", "show", "wait 36", "show");
+			File.Delete(prefs);
+			Assert.DoesNotContain("error", output);
+			Assert.Contains("[DefaultMenu] Achievements unavailable | Sign in to Google Play Games to see your achievements. | OK", output);
+			Assert.Contains("[CampaignMap] 0 open flag | 1 locked | 2 locked | 3 locked | 4 locked | 5 locked | 6 locked | 7 locked | 8 locked | 9 locked", output);
+			Assert.Contains("[PlanDebug] move ", output);
+
+			// The ProbBoard's values stand on the board's hidden enemies, row for row.
+			string[] lines = output.Split('\n');
+			int grid = Array.FindLastIndex(lines, l => l == "[ProbBoard]");
+			for (int row = 1; row <= 10; row++)
+			{
+				string[] probs = lines[grid + row].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				string[] squares = lines[grid + 11 + row].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				for (int x = 1; x <= 10; x++)
+				{
+					Assert.Equal(squares[x] == "?", probs[x] != ".");
+				}
+			}
+
+			Assert.Matches("\\[GA_Example\\] Ball \\(-?\\d\\.\\d, -?\\d\\.\\d, 0\\.0\\) \\| Paddle \\(1\\.\\d, -3\\.0, 0\\.0\\)", output);
+			// The thanks show once faded in, after the credits' lines.
+			Assert.Contains("[Credits] Credits\n[Credits] Thank you for playing!\n", output);
+		}
+
+		[Fact]
 		public void SavingBetweenRuns_ASecondRunReadsWhatTheFirstPlayed()
 		{
 			string prefs = NewPrefsFile();

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Rigidbody, BoxCollider and Collision. Bodies move by their
-// velocity each fixed step; there is no gravity or bouncing, only OnCollisionEnter when two box
-// colliders start to overlap.
+// velocity each fixed step; there is no gravity. A body moving into another box collider steps back
+// and bounces back along the axis on which they met, so bodies do not pass through each other;
+// OnCollisionEnter when two box colliders start to overlap.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,6 +30,22 @@ namespace UnityEngine
 			return Mathf.Abs(c1.x - c2.x) < h1.x + h2.x
 				&& Mathf.Abs(c1.y - c2.y) < h1.y + h2.y
 				&& Mathf.Abs(c1.z - c2.z) < h1.z + h2.z;
+		}
+
+		// The unit axis on which the two overlap least, pointing from this box to the other.
+		internal Vector3 MeetingAxis(BoxCollider other)
+		{
+			Vector3 d = other.WorldCenter() - WorldCenter();
+			Vector3 depth = WorldHalfSize() + other.WorldHalfSize() - new Vector3(Mathf.Abs(d.x), Mathf.Abs(d.y), Mathf.Abs(d.z));
+			if (depth.x <= depth.y && depth.x <= depth.z)
+			{
+				return new Vector3(d.x < 0f ? -1f : 1f, 0f, 0f);
+			}
+			if (depth.y <= depth.z)
+			{
+				return new Vector3(0f, d.y < 0f ? -1f : 1f, 0f);
+			}
+			return new Vector3(0f, 0f, d.z < 0f ? -1f : 1f);
 		}
 
 		private Vector3 WorldCenter()
@@ -68,6 +85,17 @@ namespace UnityEngine
 			}
 		}
 
+		// Moving towards the other along the axis (pointing to it): the step back, and back the other way.
+		private void Bounce(Vector3 axis, float dt)
+		{
+			float towards = velocity.x * axis.x + velocity.y * axis.y + velocity.z * axis.z;
+			if (towards > 0f)
+			{
+				transform.position -= axis * (towards * dt);
+				velocity -= axis * (2f * towards);
+			}
+		}
+
 		internal static void StepAll(float dt)
 		{
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
@@ -93,6 +121,9 @@ namespace UnityEngine
 					{
 						continue;
 					}
+					Vector3 axis = a.MeetingAxis(b);
+					bodies[i]?.Bounce(axis, dt);
+					bodies[j]?.Bounce(-axis, dt);
 					// Engine.objects only appends, so a pair always comes in the same order.
 					nowTouching.Add((a, b));
 					if (!_touching.Contains((a, b)))
