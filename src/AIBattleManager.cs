@@ -127,11 +127,11 @@ public class AIBattleManager : LevelManager
 
 	protected override void RetryLevel()
 	{
+		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:" + StrategoUtil.GetDifficultyString(GameModel.Instance.DifficultyLevel) + ":End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));
+		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:Total:End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));
+
 		// Save is cleared before reloading so the retry starts a new match.
 		SaveAndLoad.Instance.Reset(SaveKeys.QUICK_BATTLE_LEVEL);
 		LoadLevel(Application.loadedLevelName, false);
-
-		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:" + StrategoUtil.GetDifficultyString(GameModel.Instance.DifficultyLevel) + ":End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));
-		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:Total:End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));
 	}
 }

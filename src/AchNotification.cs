@@ -25,6 +25,12 @@ public class AchNotification : MonoBehaviour
     private List<AchInfoObject> _achQueue;
     private bool _showing;
 
+    /// <summary>True while a banner is shown, and so until the queue is empty.</summary>
+    public bool Showing
+    {
+        get { return _showing; }
+    }
+
     void Awake()
     {
         _achQueue = new List<AchInfoObject>();

@@ -760,12 +760,12 @@ public class LevelManager : MonoBehaviour
 
 	protected virtual void RetryLevel()
 	{
-		// The save is reset first, and save is false below, so the retry begins a new battle.
-		SaveAndLoad.Instance.Reset("SaveKeyBattleLevel");
-		LoadLevel(Application.loadedLevelName, false);
-
         ApiManager.AnalyticsAPI.Track("Game:BattleMode:" + StrategoUtil.GetDifficultyString(GameModel.Instance.DifficultyLevel) + ":End:Retry:" +
         StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime), 1f);
         ApiManager.AnalyticsAPI.Track("Game:BattleMode:Total:End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime), 1f);
+
+		// The save is reset, and save is false below, so the retry begins a new battle.
+		SaveAndLoad.Instance.Reset("SaveKeyBattleLevel");
+		LoadLevel(Application.loadedLevelName, false);
 	}
 }

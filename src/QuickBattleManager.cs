@@ -84,12 +84,12 @@ public class QuickBattleManager : LevelManager {
 	}
 
 	protected override void RetryLevel() {
+		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:" + StrategoUtil.GetDifficultyString(GameModel.Instance.DifficultyLevel) + ":End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));
+		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:Total:End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));
+
 		// The save is cleared before reloading, so the retried match starts fresh and is not
 		// resumed.
 		SaveAndLoad.Instance.Reset(SaveKeys.QUICK_BATTLE_LEVEL);
 		LoadLevel (Application.loadedLevelName, false);
-
-		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:" + StrategoUtil.GetDifficultyString(GameModel.Instance.DifficultyLevel) + ":End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));
-		ApiManager.AnalyticsAPI.Track("Game:QuickBattleMode:Total:End:Retry:" + StrategoUtil.GetAnalyticsTimeString((int)GameModel.Instance.LevelTime));
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The tutorial level: the human (player 1, red) plays tutorial_red_0 against the computer's
@@ -57,7 +58,7 @@ public class TutorialManager : LevelManager
 				AchManager.Instance.SetTutorialCompleted();
 				SaveAndLoad.Instance.Save(SaveKeys.SETTINGS);
 
-				LoadLevel(GameModel.Instance.LevelToLoadAfterTutorial, false);
+				StartCoroutine(LoadLevelAfterBanner());
 			}
 			else
 			{
@@ -75,5 +76,16 @@ public class TutorialManager : LevelManager
 	protected override void RetryLevel()
 	{
 		LoadLevel(Application.loadedLevelName, false);
+	}
+
+	private IEnumerator LoadLevelAfterBanner()
+	{
+		// The achievement banners (AchNotification) belong to this scene, so they are shown first.
+		AchNotification banner = FindObjectOfType<AchNotification>();
+		while (banner.Showing)
+		{
+			yield return null;
+		}
+		LoadLevel(GameModel.Instance.LevelToLoadAfterTutorial, false);
 	}
 }

@@ -205,10 +205,13 @@ namespace Game.Tests
 			Assert.False(GameHost.IsOpen("PauseMenuNoOfferADraw"));
 			Assert.Equal(1, GameModel.Instance.LevelTotalMoves);
 
-			// Retry starts the level over.
+			// Retry starts the level over and reports the time played.
 			string level = Application.loadedLevelName;
+			GameHost.Wait(61f);
+			GameHost.ClearOutput();
 			GameHost.Click("InterfaceManager", "ShowPauseMenu");
 			GameHost.Click("PauseMenuNoOfferADraw", "RetryClicked");
+			Assert.Contains("GA event: Game/QuickBattleMode:Total:End:Retry:1-2min//", GameHost.Output);
 			GameHost.RunUntil(Bot.HumanToMove, 5f, "the new start");
 			Assert.Equal(level, Application.loadedLevelName);
 			Assert.Equal(0, GameModel.Instance.LevelTotalMoves);

@@ -146,6 +146,7 @@ namespace Game.Tests
 			{
 				GameHost.Click("StartMenu", "CampaignClicked");
 				Assert.True(GameHost.Active("CampaignMenu", "Menu/Campaign1UnlockButton"));
+				Assert.Contains("Unlock for 0.99", GameHost.Texts("CampaignMenu"));
 				Assert.False(GameHost.Active("CampaignMenu", "Menu/Campaign1PlayButton"));
 
 				// The store answers unpaid: the purchase fails and a restore finds nothing.

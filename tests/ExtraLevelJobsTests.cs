@@ -14,6 +14,7 @@ namespace Game.Tests
 		{
 			GameHost.MainMenu();
 			GameModel.Instance.PlayedTutorial = false;
+			AchManager.Instance.ResetAllAchievements();
 			GameModel.Instance.DifficultyLevel = 1;
 			SaveAndLoad.Instance.Reset(SaveKeys.BATTLE_LEVEL);
 			SaveAndLoad.Instance.Reset(SaveKeys.QUICK_BATTLE_LEVEL);
@@ -26,9 +27,13 @@ namespace Game.Tests
 			Assert.Equal(12, GameHost.Count(board, s => s == "?"));
 			Assert.Equal(0, GameHost.Count(board, s => s == "~"));
 
-			// A lost tutorial offers itself again.
-			Bot.PlayUntil(() => Application.loadedLevelName != "Tutorial_0", 600, 2);
+			// A lost tutorial offers itself again; a won one shows its banner before going on.
+			Bot.PlayUntil(() => AchManager.Instance.AchInfoObjects.First(a => a.id == "TUTORIAL_COMPLETED").completed, 600, 2);
+			GameHost.RunUntil(() => GameHost.Texts("Achievements")?.Contains("TUTORIAL_COMPLETED") == true, 10f, "the tutorial's banner");
 			GameHost.Wait(1f);
+			Assert.Equal("Tutorial_0", Application.loadedLevelName);
+			Assert.Equal(0f, GameHost.Find("Achievements").transform.localPosition.y, 1);
+			GameHost.Wait(4f);
 			if (button == "BattleClicked")
 			{
 				Assert.Equal("MainMenu", Application.loadedLevelName);

@@ -1,5 +1,6 @@
-// Stand-in for the iOS native store plug-in (StoreKit billing). It answers unpaid: a purchase ends
-// Failed and a restore finds nothing, unless a test has called MarkPaidForTest for that product.
+// Stand-in for the iOS native store plug-in (StoreKit billing). It has no catalogue for the game's
+// ids, so it lists no products, and it answers unpaid: a purchase ends Failed and a restore finds
+// nothing, unless a test has called MarkPaidForTest for that product.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +14,6 @@ public class IOSInAppPurchaseManager
 
 	private static IOSInAppPurchaseManager _instance;
 
-	private readonly List<string> _productIds = new List<string>();
 	private readonly List<IOSProductTemplate> _products = new List<IOSProductTemplate>();
 	private readonly List<string> _paidForTest = new List<string>();
 
@@ -36,24 +36,14 @@ public class IOSInAppPurchaseManager
 
 	public void addProductId(string productId)
 	{
-		if (!_productIds.Contains(productId))
-		{
-			_productIds.Add(productId);
-		}
+		// No catalogue lists the id, so the store never returns it as a product.
 	}
 
 	/// <summary>
-	/// The added ids become the products; there is no store to tell titles or prices.
+	/// As a store answers ids it has no catalogue for: loaded, with no products (no titles or prices).
 	/// </summary>
 	public void loadStore()
 	{
-		_products.Clear();
-		foreach (string productId in _productIds)
-		{
-			IOSProductTemplate product = new IOSProductTemplate();
-			product.Id = productId;
-			_products.Add(product);
-		}
 		OnStoreKitInitComplete(new ISN_Result(true));
 	}
 
