@@ -342,9 +342,9 @@ public class CampaignManager : LevelManager
 
     protected override void RetryLevel()
     {
+        int totalSeconds = (int)GameModel.Instance.LevelTime;
         SaveAndLoad.Instance.Reset(CampaignModel.Instance.GetSaveKeyForCampaignLevel());
         base.LoadLevel(Application.loadedLevelName, false);
-        int totalSeconds = (int)GameModel.Instance.LevelTime;
         ApiManager.AnalyticsAPI.Track("Game:Campaign" +  CampaignModel.Instance.currCampaignId+":"+
         StrategoUtil.GetDifficultyString(GameModel.Instance.DifficultyLevel)+":"+
         Application.loadedLevelName + "_End:Retry:" + StrategoUtil.GetAnalyticsTimeString(totalSeconds));

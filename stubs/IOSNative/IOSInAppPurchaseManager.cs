@@ -14,6 +14,7 @@ public class IOSInAppPurchaseManager
 
 	private static IOSInAppPurchaseManager _instance;
 
+	private readonly List<string> _productIds = new List<string>();
 	private readonly List<IOSProductTemplate> _products = new List<IOSProductTemplate>();
 	private readonly List<string> _paidForTest = new List<string>();
 
@@ -36,14 +37,22 @@ public class IOSInAppPurchaseManager
 
 	public void addProductId(string productId)
 	{
-		// No catalogue lists the id, so the store never returns it as a product.
+		if (!_productIds.Contains(productId))
+		{
+			_productIds.Add(productId);
+		}
 	}
 
 	/// <summary>
-	/// As a store answers ids it has no catalogue for: loaded, with no products (no titles or prices).
+	/// As a store answers ids it has no catalogue for: loaded, with none of them as a product (no
+	/// titles or prices).
 	/// </summary>
 	public void loadStore()
 	{
+		foreach (string productId in _productIds)
+		{
+			Console.WriteLine("Store: no product " + productId);
+		}
 		OnStoreKitInitComplete(new ISN_Result(true));
 	}
 
