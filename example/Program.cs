@@ -202,16 +202,7 @@ public static class Program
 				unit.transform.FindChild("unit_spine").GetComponent<Renderer>().enabled;
 			squares[unit.infoObject.x, unit.infoObject.y] = seen ? unit.infoObject.rank.ToString() : "?";
 		}
-		for (int y = 9; y >= 0; y--)
-		{
-			StringBuilder row = new StringBuilder(y + " ");
-			for (int x = 0; x < 10; x++)
-			{
-				row.Append((squares[x, y] ?? " ").PadLeft(3));
-			}
-			Console.WriteLine(row);
-		}
-		Console.WriteLine("    0  1  2  3  4  5  6  7  8  9");
+		PrintGrid(squares, 3);
 	}
 
 	// The names of those a finger can press: enabled and interactable.
@@ -329,16 +320,27 @@ public static class Program
 			squares[square.x, square.y] = square.text.gameObject.activeInHierarchy ? square.text.text : ".";
 		}
 		Console.WriteLine("[ProbBoard]");
+		PrintGrid(squares, 4);
+	}
+
+	// A 10 by 10 grid laid out as the board, row 9 on top, each square the given width wide.
+	static void PrintGrid(string[,] squares, int width)
+	{
 		for (int y = 9; y >= 0; y--)
 		{
 			StringBuilder row = new StringBuilder(y + " ");
 			for (int x = 0; x < 10; x++)
 			{
-				row.Append((squares[x, y] ?? " ").PadLeft(4));
+				row.Append((squares[x, y] ?? " ").PadLeft(width));
 			}
 			Console.WriteLine(row);
 		}
-		Console.WriteLine("     0   1   2   3   4   5   6   7   8   9");
+		StringBuilder columns = new StringBuilder("  ");
+		for (int x = 0; x < 10; x++)
+		{
+			columns.Append(x.ToString().PadLeft(width));
+		}
+		Console.WriteLine(columns);
 	}
 
 	// The app leaves the foreground and closes: it saves, then every object is destroyed.
