@@ -260,7 +260,7 @@ public class CampaignManager : LevelManager
 
     protected override void OnUnitMoved()
     {
-        int totalSeconds = (int)GameModel.Instance.LevelTime;
+        int totalSeconds = levelEndedWithTime;
         //Check for win-lose conditions
         switch (levelState)
         {

@@ -23,13 +23,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Plays the open level to its end story and closes it, leaving the result screen; a lost
-		/// level is retried, as the player would, up to twice.
+		/// Plays the open level, after more than a minute of thought, to its end story and closes it,
+		/// leaving the result screen; a lost level is retried, as the player would, up to twice.
 		/// </summary>
 		private static void WinLevel(int maxTurns)
 		{
 			for (int attempt = 0; ; attempt++)
 			{
+				GameHost.Wait(61f);
 				GameHost.Click("StoryMenu", "ClosePressed");
 				Bot.PlayUntil(() => GameHost.IsOpen("StoryMenu"), maxTurns);
 				GameHost.Click("StoryMenu", "ClosePressed");
@@ -68,8 +69,14 @@ namespace Game.Tests
 			Assert.Equal(5, GameHost.Count(board, GameHost.IsRank));
 			Assert.Equal(5, GameHost.Count(board, s => s == "?"));
 
+			// Won after more than a minute, the level's end reports the time the result screen shows.
+			GameHost.ClearOutput();
 			WinLevel(200);
 			Assert.StartsWith("VICTORY | YOU HAVE WON THE BATTLE!", GameHost.Texts("VictoryDefeatMenu"));
+			string[] shown = GameHost.Texts("VictoryDefeatMenu").Split(" | ")[3].Split(':');
+			string bucket = StrategoUtil.GetAnalyticsTimeString(int.Parse(shown[0]) * 60 + int.Parse(shown[1]));
+			Assert.NotEqual("0-1min", bucket);
+			Assert.Contains("GA event: Game/Campaign0:Total:Campaign_0_0_End:Won:" + bucket + "//", GameHost.Output);
 			Assert.Equal("NEXT", GameHost.Text("VictoryDefeatMenu", "Menu/VictoryRedButton/Text"));
 			GameHost.Click("VictoryDefeatMenu", "OnRedButtonClicked");
 

@@ -66,10 +66,12 @@ namespace Game.Tests
 				"click CampaignButton", "click Campaign0PlayButton", "show",
 				"click MainMenuButton", "wait 1", "click SettingsButton", "click OptionsCreditsButton", "wait 1", "show", "wait 36", "show",
 				"load AIBattle", "tap 1 1", "tap 1 2", "wait 2", "show",
+				"click PauseButton", "click PauseAchievementsButton", "show", "click DefaultOkButton", "click PauseResumeButton",
 				"load GA_Example", "axis Horizontal 1", "wait 1", "show");
 			File.Delete(prefs);
 			Assert.DoesNotContain("error", output);
-			Assert.Contains("[DefaultMenu] Achievements unavailable | Sign in to Google Play Games to see your achievements. | OK", output);
+			// The main menu's and the pause menu's popups alike.
+			Assert.Equal(2, output.Split("[DefaultMenu] Achievements unavailable | Sign in to Google Play Games to see your achievements. | OK").Length - 1);
 			Assert.Contains("[CampaignMap] 0 open flag | 1 locked | 2 locked | 3 locked | 4 locked | 5 locked | 6 locked | 7 locked | 8 locked | 9 locked", output);
 			Assert.Contains("[PlanDebug] move ", output);
 
