@@ -68,6 +68,11 @@ public class AchManager : MonoBehaviour
 
     private void Update()
     {
+        // The keys below are a debug build's shortcuts to achievement progress.
+        if (!Debug.isDebugBuild)
+        {
+            return;
+        }
         if (Input.GetKeyDown("q"))
         {
             ProcessAchievementType(AchType.BATTLES_WON, 1);
@@ -241,7 +246,10 @@ public class AchManager : MonoBehaviour
         // Steps are negated so that fewer steps give a higher value. From currentAmount 0 with
         // targetAmount -30, 25 steps gives -25 and completes, while 40 steps gives -40 and does
         // not. The default of 0 steps adds nothing.
-        ProcessAchievementType(AchType.STEPS_TO_CAPTURE_THE_FLAG, -steps);
+        if (steps > 0)
+        {
+            ProcessAchievementType(AchType.STEPS_TO_CAPTURE_THE_FLAG, -steps);
+        }
 
         // Battle wins count only in battle mode.
         if (GameModel.Instance.IsBattle)

@@ -41,7 +41,8 @@ public class BattleFormationMenu : MenuBase
 		this.Open();
 
 
-		// Subscribed on every Show, so reopening adds the handler again.
+		// Removed first, so reopening the menu keeps a single handler.
+		toggleHander.OnToggleClicked -= SelectedFormation;
 		toggleHander.OnToggleClicked += SelectedFormation;
 		toggleHander.SelectToggle(0);
 		SelectedFormation(0);
@@ -155,6 +156,7 @@ public class BattleFormationMenu : MenuBase
 		}
 		
 		BattleTypeList[originalFormationId].ShowTextWithIds(languageId);
+		currFormationId = originalFormationId;
 
 		UnitSetupGenerator.Instance.GenerateDefinedSetupForHuman(currFormation,true);
 	}

@@ -164,12 +164,13 @@ public class BoardManager : MonoBehaviour {
 									gridPos.y = mouseUpUnitScript.infoObject.y;
 								}
 							} else {
+								// Up and down are screen rows, which run the other way for human player 2.
 								if(_mouseDownPos.y-mouseUpPos.y < 0) {
 									gridPos.x = mouseUpUnitScript.infoObject.x;
-									gridPos.y = mouseUpUnitScript.infoObject.y+1;
+									gridPos.y = GetGridY(GetGridY(mouseUpUnitScript.infoObject.y)+1);
 								} else {
 									gridPos.x = mouseUpUnitScript.infoObject.x;
-									gridPos.y = mouseUpUnitScript.infoObject.y-1;
+									gridPos.y = GetGridY(GetGridY(mouseUpUnitScript.infoObject.y)-1);
 								}
 							}
 							SendTouchToTile(gridPos, true);
@@ -206,10 +207,10 @@ public class BoardManager : MonoBehaviour {
 			}
 		}
 
-		// Keyboard keys show or hide every non-human piece at once.
-		if(Input.GetKeyDown("s")) {
+		// In a debug build, keyboard keys show or hide every non-human piece at once.
+		if(Debug.isDebugBuild && Input.GetKeyDown("s")) {
 			RevealUnits(true);
-		} else if(Input.GetKeyDown("h")) {
+		} else if(Debug.isDebugBuild && Input.GetKeyDown("h")) {
 			RevealUnits(false);
 		}
 	}
@@ -901,18 +902,13 @@ public class BoardManager : MonoBehaviour {
   	}
 
 	public void SetUnitsActive(bool active = true, bool onlyOwnUnits = false) {
-		int unitCount = _unitsDict.Count;
 		UnitScript unitScript;
-		int i = 0;
-		for(i = 0; i<unitCount; i++) {
-			// Reads the dictionary by index 0..Count-1, so it relies on unit ids running from 0
-			// without gaps.
-			unitScript = _unitsDict[i];
+		foreach(KeyValuePair<int, UnitScript> kp in _unitsDict) {
+			unitScript = kp.Value;
 			if(!onlyOwnUnits) {
 				unitScript.gameObject.SetActive(active);
 			} else {
-				// Player 1 counts as "own" here whatever the human player id is.
-				if(unitScript.infoObject.playerId == 1) {
+				if(unitScript.infoObject.playerId == GameModel.Instance.HumanPlayerId) {
 					unitScript.gameObject.SetActive(active);
 				}
 			}

@@ -88,7 +88,8 @@ public class CampaignMap : MonoBehaviour
         {
             levelButtons[i].Completed = CampaignModel.Instance.GetCampaignLevelCompleted(i);
             levelButtons[i].Locked = CampaignModel.Instance.GetCampaignLevelLocked(i);
-            // This handler is added on every call to Show.
+            // Removed first, so a map shown again still reports one click once.
+            levelButtons[i].OnLevelClick -= LevelClicked;
             levelButtons[i].OnLevelClick += LevelClicked;
             if (i == _currentLevel)
             {

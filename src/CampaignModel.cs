@@ -254,7 +254,8 @@ public class CampaignModel : MonoBehaviour {
 		if(jsonObject.HasField("LastPlayedCampaignLevel")) {
 			lastPlayedCampaignLevel = (int)jsonObject["LastPlayedCampaignLevel"].n;
 
-			for(int i = 0; i < campaignLevelStates.Count; i++) {
+			// A save from before a level was added stops at the levels it holds.
+			for(int i = 0; i < campaignLevelStates.Count && jsonObject.HasField("locked_" + i); i++) {
 				campaignLevelStates[i].locked = jsonObject["locked_" + i].b;
 				campaignLevelStates[i].completed = jsonObject["completed_" + i].b;
 			}
@@ -267,7 +268,7 @@ public class CampaignModel : MonoBehaviour {
 		if(jsonObject.HasField("LastPlayedCampaignLevel_1")) {
 			lastPlayedCampaign_1_Level = (int)jsonObject["LastPlayedCampaignLevel_1"].n;
 			
-			for(int i = 0; i < campaign_1_LevelStates.Count; i++) {
+			for(int i = 0; i < campaign_1_LevelStates.Count && jsonObject.HasField("locked_" + i + "_1"); i++) {
 				campaign_1_LevelStates[i].locked = jsonObject["locked_" + i + "_1"].b;
 				campaign_1_LevelStates[i].completed = jsonObject["completed_" + i + "_1"].b;
 			}

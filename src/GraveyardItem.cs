@@ -53,6 +53,7 @@ public class GraveyardItem : MonoBehaviour
 		AddAmount(0);
 		
 		skullPortrait.gameObject.SetActive(false);	
+		label.gameObject.SetActive(true);
 		// z of -2500 keeps the item in front of the graveyard panel.
 		transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -2500);
 		

@@ -45,6 +45,7 @@ public class MultiLanguageComponent : MonoBehaviour
 	
 	public void ShowTextWithIds (string _ids, bool _useCaps){
 		key = _ids;
+		useCaps = _useCaps;
 		langObj = new LanguageObject(_useCaps, string.Empty, string.Empty);
 		string str = LanguageManager.Instance.GetText (_ids);
 		ShowText (str, langObj);

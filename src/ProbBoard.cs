@@ -117,7 +117,7 @@ public class ProbBoard : MonoBehaviour
 		newBoardPosition.y = 0 + gridY * 1.63f;
 		
 		if (GameModel.Instance.HumanPlayerId == 2) {
-			newBoardPosition.y = 9 - newBoardPosition.y;
+			newBoardPosition.y = 0 + (9 - gridY) * 1.63f;
 		}
 		
 		return newBoardPosition;

@@ -50,7 +50,7 @@ public class ProbSquare : MonoBehaviour
 				id = 0.66f;
 			else if(prob > 0.01f)
 				id = 0.77f;
-			else if(prob > 0.1f)
+			else if(prob > 0f)
 				id = 0.88f;
 			else
 				id = 1f;

@@ -28,7 +28,7 @@ public class UnitScript : MonoBehaviour
         _gridScript = GetComponentInChildren<GridScript>();
         if (!_gridScript)
         {
-            Debug.LogError("UnitScript; Start; couldn't find SkeletonAnimation on unit " + infoObject.unitId + ", " + infoObject.GetType());
+            Debug.LogError("UnitScript; Awake; couldn't find GridScript on unit " + name);
         }
 
         // The rank label is created here, in Awake, so SetRank can be called before Start.

@@ -220,7 +220,7 @@ public class UnitSetupConfig
 
         s.Add("10_1", new int[,]
         {
-            {11,5,1},{0,6,1},{11,7,1},{11,6,2},{2,7,1},{5,3,2},{2,4,2},{11,5,2},{3,2,2},{9,7,2}
+            {11,5,1},{0,6,1},{11,7,1},{11,6,2},{2,4,1},{5,3,2},{2,4,2},{11,5,2},{3,2,2},{9,7,2}
         });
 
         // Campaign - Red
@@ -726,19 +726,17 @@ public class UnitSetupConfig
 
         // For a non-negative int this is plain digits, so 16 becomes "16". The underscore added
         // below keeps a size from matching keys that merely contain its digits. Without it, 1
-        // would match "16_1", "40_1" and "10_1".
+        // would match "16_1" and "10_1".
         string prefix = armySize.ToString();
 
         // Dictionary enumeration order is not specified, so which layout lands at which list index
         // can differ between runs. This does not change the odds of any single layout being drawn.
         foreach(KeyValuePair<string, int[,]> pair in setups)
         {
-            // Contains matches the text anywhere in the key, not only at its start. For 40 the
-            // test is "40_" and picks "40_1" to "40_12". For 10 the test is "10_" and picks
-            // "10_1", "campaign_red_10_1" and "campaign_blue_10_1". For 1 the test is "1_", which
-            // matches no skirmish key but does match campaign keys such as "campaign_red_1_1" and
-            // "campaign_blue_11_1".
-            if(pair.Key.Contains(prefix + "_"))
+            // Only keys that start with the size match. For 40 the test is "40_" and picks "40_1"
+            // to "40_12". For 10 the test is "10_" and picks "10_1" alone, not the campaign keys
+            // "campaign_red_10_1" and "campaign_blue_10_1".
+            if(pair.Key.StartsWith(prefix + "_"))
             {
                 // Only a reference is added, so the layout returned below is the stored array too.
                 // Keys are unique, so each matching layout appears once and has the same chance of

@@ -149,7 +149,7 @@ public class UnitSetupGenerator
 		List<UnitInfoObject> unitInfoListPlayer1 = null;
 		// Same rule as for both players: at 40 units the list is null half the time.
 		if (unitAmount != 40 || randomNumber < CHANCE_RANDOM_PREDEFINED_SETUP)
-		 unitInfoListPlayer1 = GetUnitInfoList (config.GetRandomUnitSetupWithArmySize (unitAmount), 1, true);
+		 unitInfoListPlayer1 = GetUnitInfoList (config.GetRandomUnitSetupWithArmySize (unitAmount), GameModel.Instance.HumanPlayerId, true);
 		if (OnSetupGeneratedPlayer1 != null)
 			OnSetupGeneratedPlayer1 ("unkown",true, unitInfoListPlayer1);
 	}

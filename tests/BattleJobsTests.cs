@@ -126,6 +126,9 @@ namespace Game.Tests
 			string[,] board = GameHost.Board();
 			Assert.Equal(16, GameHost.Count(board, GameHost.IsRank));
 			Assert.Equal(16, GameHost.Count(board, s => s == "?"));
+			// The key that shows the enemy's pieces does nothing outside a debug build.
+			GameHost.Key("s");
+			Assert.Equal(16, GameHost.Count(GameHost.Board(), s => s == "?"));
 
 			string[] before = Pieces();
 			Bot.PlayTurn();

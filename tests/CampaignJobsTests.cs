@@ -90,6 +90,16 @@ namespace Game.Tests
 			TapLevel(1);
 			Assert.Equal("Campaign_0_1", Application.loadedLevelName);
 			Assert.Contains("STORY_0_4", GameHost.Texts("StoryMenu"));
+
+			// A save made before the last level was added still loads the levels it holds.
+			JSONObject older = CampaignModel.Instance.GetCampaignProgressSaveData();
+			older.RemoveField("locked_9");
+			older.RemoveField("completed_9");
+			PlayerPrefs.SetString(SaveKeys.CAMPAIGN_PROGRESS, older.ToString());
+			CampaignModel.Instance.SetCampaignLevelLocked(1, true);
+			SaveAndLoad.Instance.Load(SaveKeys.CAMPAIGN_PROGRESS);
+			Assert.False(CampaignModel.Instance.GetCampaignLevelLocked(1));
+			Assert.True(CampaignModel.Instance.GetCampaignLevelLocked(9));
 		}
 
 		[Fact]

@@ -90,16 +90,28 @@ namespace Game.Tests
 			AchManager.Instance.ResetAllAchievements();
 			AchInfoObject battlesWon = AchManager.Instance.AchInfoObjects.First(a => a.id == "BATTLES_WON");
 
-			// Progress reaches the platform, whose list the Achievements button shows.
+			// The keys that grant progress do nothing outside a debug build.
 			GameHost.Key("q");
-			GameHost.ClearOutput();
-			GameHost.Click("StartMenu", "AchievementsClicked");
-			Assert.Contains("BATTLES_WON: 1 steps", GameHost.Output);
+			Assert.Equal(0, battlesWon.currentAmount);
 
-			// Completing it brings the banner down, which goes up again after a few seconds.
-			for (int i = 0; i < 9; i++)
+			// Progress reaches the platform, whose list the Achievements button shows.
+			EngineHost.IsDebugBuild = true;
+			try
 			{
 				GameHost.Key("q");
+				GameHost.ClearOutput();
+				GameHost.Click("StartMenu", "AchievementsClicked");
+				Assert.Contains("BATTLES_WON: 1 steps", GameHost.Output);
+
+				// Completing it brings the banner down, which goes up again after a few seconds.
+				for (int i = 0; i < 9; i++)
+				{
+					GameHost.Key("q");
+				}
+			}
+			finally
+			{
+				EngineHost.IsDebugBuild = false;
 			}
 			Assert.True(battlesWon.completed);
 			GameHost.Wait(1.5f);

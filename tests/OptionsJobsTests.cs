@@ -102,7 +102,7 @@ namespace Game.Tests
 			CampaignModel.Instance.currCampaignId = 0;
 			CampaignModel.Instance.SetCampaignLevelLocked(1, false);
 			AchManager.Instance.ResetAllAchievements();
-			GameHost.Key("q");
+			AchManager.Instance.ProcessAchievementType(AchType.BATTLES_WON, 1);
 			SaveAndLoad.Instance.SaveAll();
 			AchInfoObject battlesWon = AchManager.Instance.AchInfoObjects.First(a => a.achievementType == AchType.BATTLES_WON);
 			Assert.Equal(1, battlesWon.currentAmount);
