@@ -79,7 +79,7 @@ public class AIBattleManager : LevelManager
 	protected override void InitPlayers()
 	{
 
-		GameModel.Instance.HumanPlayerId = 1;
+		GameModel.Instance.HumanPlayerId = GameConstants.PLAYER_1_ID;
 		GameModel.Instance.Player1 = PlayerTypes.HUMAN;
 		GameModel.Instance.Player2 = PlayerTypes.AI;
 

@@ -84,7 +84,7 @@ public class AchNotification : MonoBehaviour
             SoundEngine.Instance.PlayAudio("AchievementUnlocked");
 
             // Player 1 gets the red banner; any other id gets the blue one.
-            if (GameModel.Instance.HumanPlayerId == 1)
+            if (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID)
             {
                 bannerRed.gameObject.SetActive(true);
                 bannerBlue.gameObject.SetActive(false);

@@ -223,7 +223,7 @@ public class AttackAnimationMenu : MenuBase
 	{
 		// The red background shows only when player 1 initiated and won or player 2 initiated and
 		// won.
-		if ((initiatingUnit.infoObject.playerId == 1 && _result[3] == 1) || (initiatingUnit.infoObject.playerId == 2 && _result[3] == 2)) {
+		if ((initiatingUnit.infoObject.playerId == GameConstants.PLAYER_1_ID && _result[3] == 1) || (initiatingUnit.infoObject.playerId == GameConstants.PLAYER_2_ID && _result[3] == 2)) {
 			redBg.SetActive(true);
 		} else {
 			redBg.SetActive(false);
@@ -236,7 +236,7 @@ public class AttackAnimationMenu : MenuBase
 		
 		// Player 1 is drawn red and player 2 blue; the human side is always on the left, so the
 		// coloured halves swap with HumanPlayerId.
-		if (GameModel.Instance.HumanPlayerId == 1)
+		if (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID)
 		{
 			_coloredLeftBg = redLeftBg;
 			_coloredRightBg = blueRightBg;

@@ -261,7 +261,7 @@ public class BoardManager : MonoBehaviour {
 				gridScript.gridX = tileX;
 				// For human player 2 rows are mirrored (row 0 becomes 9) so each human sees their
 				// own side at the bottom.
-				if(GameModel.Instance == null || GameModel.Instance.HumanPlayerId == 1) {
+				if(GameModel.Instance == null || GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID) {
 					gridScript.gridY = tileY;
 				} else {
 					gridScript.gridY = 9 - tileY;
@@ -886,7 +886,7 @@ public class BoardManager : MonoBehaviour {
 //#################GENERIC METHODS START HERE#############################
 	private int GetGridY(int y) {//Player 2 starts down and player 1 at top. Thats bad for calculation.
 		if(_setupMode == false && GameModel.Instance != null) {
-			if(GameModel.Instance.HumanPlayerId == 2) {
+			if(GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_2_ID) {
 				return 9-y;
 			}
 		}

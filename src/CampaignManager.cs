@@ -152,12 +152,12 @@ public class CampaignManager : LevelManager
 
     protected override void InitPlayers()
     {
-        GameModel.Instance.HumanPlayerId = 1;
+        GameModel.Instance.HumanPlayerId = GameConstants.PLAYER_1_ID;
         GameModel.Instance.Player1 = PlayerTypes.HUMAN;
         GameModel.Instance.Player2 = PlayerTypes.AI;
         // create the player objects
-        player1 = new HumanPlayer(1);
-        player2 = new AiPlayer(2);
+        player1 = new HumanPlayer(GameConstants.PLAYER_1_ID);
+        player2 = new AiPlayer(GameConstants.PLAYER_2_ID);
 
     }
 
@@ -371,8 +371,8 @@ public class CampaignManager : LevelManager
         _campaignMap.EnableScroll();
         if (_levelEnded)
         {
-            if ((GameModel.Instance.HumanPlayerId == 1 && levelState == "player1Won") ||
-                (GameModel.Instance.HumanPlayerId == 2 && levelState == "player2Won"))
+            if ((GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID && levelState == "player1Won") ||
+                (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_2_ID && levelState == "player2Won"))
             {
                 // Done - Level 1,2 ..10 - Campaign
 

@@ -23,8 +23,8 @@ public class GraveyardMenu : MenuBase
 		graveyardLeft.Init(oriUnitInfoListPlayer1, oriUnitInfoListPlayer2);
 		graveyardRight.Init(oriUnitInfoListPlayer1, oriUnitInfoListPlayer2);
 		
-		UpdateAmounts(1, oriUnitInfoListPlayer1, currentUnitInfoListPlayer1);
-		UpdateAmounts(2, oriUnitInfoListPlayer2, currentUnitInfoListPlayer2);
+		UpdateAmounts(GameConstants.PLAYER_1_ID, oriUnitInfoListPlayer1, currentUnitInfoListPlayer1);
+		UpdateAmounts(GameConstants.PLAYER_2_ID, oriUnitInfoListPlayer2, currentUnitInfoListPlayer2);
 	}
 	
 	private void UpdateAmounts(int player, List<UnitInfoObject> oriUnitInfoListPlayer, List<UnitInfoObject> currentUnitInfoListPlayer)

@@ -15,7 +15,7 @@ public class GraveyardSide : MonoBehaviour
 	private List<UnitInfoObject> _unitInfoList;
 	private int[] _unitAmountPerRank;
 	public bool useDefaultOverlay = true;
-	private int _playerId = 1;
+	private int _playerId = GameConstants.PLAYER_1_ID;
 
 	void Awake()
 	{
@@ -40,7 +40,7 @@ public class GraveyardSide : MonoBehaviour
 			_playerId = GameModel.Instance.EnemyPlayerId;
 		}
 		
-		if (_playerId == 1) {
+		if (_playerId == GameConstants.PLAYER_1_ID) {
 			_unitInfoList = unitInfoListPlayer1;
 		} else {
 			_unitInfoList = unitInfoListPlayer2;

@@ -336,7 +336,7 @@ public class LevelManager : MonoBehaviour
 
 				// The opponent id is taken as the other player; with player 1 moving it is
 				// PLAYER_2_ID.
-				_unitDefeaten.Add(player == 1 ? GameConstants.PLAYER_2_ID : GameConstants.PLAYER_1_ID);
+				_unitDefeaten.Add(player == GameConstants.PLAYER_1_ID ? GameConstants.PLAYER_2_ID : GameConstants.PLAYER_1_ID);
 				_unitDefeaten.Add(targetUnitRank);
 
 				GameModel.Instance.LevelUnitsCaptured++;
@@ -381,7 +381,7 @@ public class LevelManager : MonoBehaviour
 			// Moving player wins
 			case 1:
 
-				_unitDefeaten.Add(player == 1 ? GameConstants.PLAYER_2_ID : GameConstants.PLAYER_1_ID);
+				_unitDefeaten.Add(player == GameConstants.PLAYER_1_ID ? GameConstants.PLAYER_2_ID : GameConstants.PLAYER_1_ID);
 				_unitDefeaten.Add(targetUnitRank);
 
 				if (player == GameModel.Instance.HumanPlayerId)
@@ -614,7 +614,7 @@ public class LevelManager : MonoBehaviour
 
 		// The turn id changes right away, before a delayed move is drawn, so a save in between
 		// records the next player.
-		SetPlayerTurn(player == 1 ? 2 : 1);
+		SetPlayerTurn(player == GameConstants.PLAYER_1_ID ? GameConstants.PLAYER_2_ID : GameConstants.PLAYER_1_ID);
 	}
 
 	protected virtual void SetPlayerTurn(int player)

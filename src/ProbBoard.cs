@@ -30,7 +30,7 @@ public class ProbBoard : MonoBehaviour
 		selectedUnit = unit;
 		for(int x = 0 ; x < 10 ; x++)
 		{
-			if(GameModel.Instance.HumanPlayerId == 1)
+			if(GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID)
 			{
 				for(int y = 0 ; y < 10 ; y++)
 				{
@@ -116,7 +116,7 @@ public class ProbBoard : MonoBehaviour
 		newBoardPosition.x = 0 + gridX * 1.15f;
 		newBoardPosition.y = 0 + gridY * 1.63f;
 		
-		if (GameModel.Instance.HumanPlayerId == 2) {
+		if (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_2_ID) {
 			newBoardPosition.y = 0 + (9 - gridY) * 1.63f;
 		}
 		

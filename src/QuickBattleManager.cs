@@ -43,11 +43,11 @@ public class QuickBattleManager : LevelManager {
 	}
 
 	protected override void InitPlayers() {
-		GameModel.Instance.HumanPlayerId = 1;
+		GameModel.Instance.HumanPlayerId = GameConstants.PLAYER_1_ID;
 		GameModel.Instance.Player1 = PlayerTypes.HUMAN;
 		GameModel.Instance.Player2 = PlayerTypes.AI;
-		player1 = new HumanPlayer(1);
-		player2 = new AiPlayer(2);
+		player1 = new HumanPlayer(GameConstants.PLAYER_1_ID);
+		player2 = new AiPlayer(GameConstants.PLAYER_2_ID);
 	}
 
 	protected override void OnUnitMoved() {
@@ -57,7 +57,7 @@ public class QuickBattleManager : LevelManager {
 		case "tie":
 			// Win, tie or loss is judged from the human player's id, so each outcome is tracked
 			// once per difficulty and once in the total.
-			if ((GameModel.Instance.HumanPlayerId == 1 && levelState == "player1Won") || (GameModel.Instance.HumanPlayerId == 2 && levelState == "player2Won")) {
+			if ((GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID && levelState == "player1Won") || (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_2_ID && levelState == "player2Won")) {
 				AchManager.Instance.SetLevelCompleted (levelEndedWithTotalMoves);
 				AchManager.Instance.SetQuickLevelCompleted ();
 

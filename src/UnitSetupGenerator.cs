@@ -47,8 +47,8 @@ public class UnitSetupGenerator
 
 	public void GenerateDefinedSetupForBothPlayers(string setupIdPlayer1, string setupIdPlayer2)
 	{
-		List<UnitInfoObject> unitInfoListPlayer1 = GetUnitInfoList(config.GetUnitSetup( setupIdPlayer1), 1);
-		List<UnitInfoObject> unitInfoListPlayer2 = GetUnitInfoList(config.GetUnitSetup( setupIdPlayer2), 2);
+		List<UnitInfoObject> unitInfoListPlayer1 = GetUnitInfoList(config.GetUnitSetup( setupIdPlayer1), GameConstants.PLAYER_1_ID);
+		List<UnitInfoObject> unitInfoListPlayer2 = GetUnitInfoList(config.GetUnitSetup( setupIdPlayer2), GameConstants.PLAYER_2_ID);
 		// -1 is passed as unitAmount for predefined setups.
 		if(OnSetupGeneratedBothPlayers!= null) OnSetupGeneratedBothPlayers(-1, unitInfoListPlayer1, unitInfoListPlayer2, false);
 	}
@@ -64,14 +64,14 @@ public class UnitSetupGenerator
 			//at the beginning of a match there is a high chance of 50% that the computer takes a previously defined unitSetup so that it is sure that every setup is added. 
 			//therewith we can get data of different setups and add new setups.
 			if (randomNumber < CHANCE_RANDOM_PREDEFINED_SETUP)
-				unitInfoListPlayer1 = GetUnitInfoList (config.GetRandomUnitSetupWithArmySize (unitAmount), 1, true);
+				unitInfoListPlayer1 = GetUnitInfoList (config.GetRandomUnitSetupWithArmySize (unitAmount), GameConstants.PLAYER_1_ID, true);
 			Debug.Log ("GenerateRandomSetupForBothPlayers " + unitAmount + " unitInfoListPlayer1= "+unitInfoListPlayer1+" randomNumber= "+randomNumber);
 			randomNumber = UnityEngine.Random.Range(0, 100);
 			if (randomNumber < CHANCE_RANDOM_PREDEFINED_SETUP)
-				unitInfoListPlayer2 = GetUnitInfoList( config.GetRandomUnitSetupWithArmySize(unitAmount),2, true);
+				unitInfoListPlayer2 = GetUnitInfoList( config.GetRandomUnitSetupWithArmySize(unitAmount),GameConstants.PLAYER_2_ID, true);
 		} else {
-			unitInfoListPlayer1 = GetUnitInfoList( config.GetRandomUnitSetupWithArmySize(unitAmount), 1, true);
-			unitInfoListPlayer2 = GetUnitInfoList( config.GetRandomUnitSetupWithArmySize(unitAmount), 2, true);
+			unitInfoListPlayer1 = GetUnitInfoList( config.GetRandomUnitSetupWithArmySize(unitAmount), GameConstants.PLAYER_1_ID, true);
+			unitInfoListPlayer2 = GetUnitInfoList( config.GetRandomUnitSetupWithArmySize(unitAmount), GameConstants.PLAYER_2_ID, true);
 		}
 		Debug.Log ("GenerateRandomSetupForBothPlayers " + unitAmount + " unitInfoListPlayer1= "+unitInfoListPlayer2+" randomNumber= "+randomNumber);
 		if(OnSetupGeneratedBothPlayers!= null) OnSetupGeneratedBothPlayers(unitAmount, unitInfoListPlayer1, unitInfoListPlayer2, false);
@@ -165,7 +165,7 @@ public class UnitSetupGenerator
 		// The first list always belongs to player id 1, so the human list goes first or second
 		// depending on HumanPlayerId.
 		if (OnSetupGeneratedBothPlayers != null) {
-			if (GameModel.Instance.HumanPlayerId == 1)
+			if (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID)
 				OnSetupGeneratedBothPlayers (unitAmount, humanPlayer, unitInfoListPlayer2, false);
 			else
 				OnSetupGeneratedBothPlayers (unitAmount, unitInfoListPlayer2, humanPlayer, false);

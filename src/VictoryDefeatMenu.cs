@@ -32,7 +32,7 @@ public class VictoryDefeatMenu : MenuBase
         _levelState = levelState;
 
         // The red banner is shown for player id 1 and the blue one for any other id.
-        if (GameModel.Instance.HumanPlayerId == 1)
+        if (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID)
         {
             bannerRed.gameObject.SetActive(true);
             bannerBlue.gameObject.SetActive(false);
@@ -48,7 +48,7 @@ public class VictoryDefeatMenu : MenuBase
         switch (levelState)
         {
             case "player1Won":
-                if (GameModel.Instance.HumanPlayerId == 1)
+                if (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_1_ID)
                 {
                     textBanner.ShowTextWithIds("VICTORY", new LanguageObject(true, string.Empty, string.Empty));
                     textTitle.ShowTextWithIds("LEVEL_RESULT_WON", new LanguageObject(true, string.Empty, string.Empty));
@@ -63,7 +63,7 @@ public class VictoryDefeatMenu : MenuBase
                
                 break;
             case "player2Won":
-                if (GameModel.Instance.HumanPlayerId == 2)
+                if (GameModel.Instance.HumanPlayerId == GameConstants.PLAYER_2_ID)
                 {
                     textBanner.ShowTextWithIds("VICTORY", new LanguageObject(true, string.Empty, string.Empty));
                     textTitle.ShowTextWithIds("LEVEL_RESULT_WON", new LanguageObject(true, string.Empty, string.Empty));
