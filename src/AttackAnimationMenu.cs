@@ -133,7 +133,7 @@ public class AttackAnimationMenu : MenuBase
 				leftUnitTxt.ShowTextWithIds("UNIT_" + initiatingUnit.infoObject.rank, new LanguageObject(true, string.Empty, string.Empty));
 
                 // Ranks 11, 0 and 1 get no rank label; the rank line is cleared instead.
-                if (initiatingUnit.infoObject.rank != 11 && initiatingUnit.infoObject.rank != 0 && initiatingUnit.infoObject.rank != 1)
+                if (initiatingUnit.infoObject.rank != StrategoConstants.BOMB_RANK && initiatingUnit.infoObject.rank != StrategoConstants.FLAG_RANK && initiatingUnit.infoObject.rank != StrategoConstants.SPY_RANK)
                 {
                     leftRankTxt.ShowTextWithIds("RANK_ID", new LanguageObject(true, "[rankid]", StrategoUtil.GetRankLabel(initiatingUnit.infoObject.rank)));
                 }
@@ -151,7 +151,7 @@ public class AttackAnimationMenu : MenuBase
 				
 				rightUnitTxt.ShowTextWithIds("UNIT_" + initiatingUnit.infoObject.rank, new LanguageObject(true, string.Empty, string.Empty));
 				
-				if (initiatingUnit.infoObject.rank != 11 && initiatingUnit.infoObject.rank != 0 && initiatingUnit.infoObject.rank != 1)
+				if (initiatingUnit.infoObject.rank != StrategoConstants.BOMB_RANK && initiatingUnit.infoObject.rank != StrategoConstants.FLAG_RANK && initiatingUnit.infoObject.rank != StrategoConstants.SPY_RANK)
                 {
 					rightRankTxt.ShowTextWithIds("RANK_ID", new LanguageObject(true, "[rankid]", StrategoUtil.GetRankLabel(initiatingUnit.infoObject.rank)));
 				}
@@ -179,7 +179,7 @@ public class AttackAnimationMenu : MenuBase
 				
 				leftUnitTxt.ShowTextWithIds("UNIT_" + recievingUnit.infoObject.rank, new LanguageObject(true, string.Empty, string.Empty));
 				
-				if (recievingUnit.infoObject.rank != 11 && recievingUnit.infoObject.rank != 0 && recievingUnit.infoObject.rank != 1)
+				if (recievingUnit.infoObject.rank != StrategoConstants.BOMB_RANK && recievingUnit.infoObject.rank != StrategoConstants.FLAG_RANK && recievingUnit.infoObject.rank != StrategoConstants.SPY_RANK)
                 {
 					leftRankTxt.ShowTextWithIds("RANK_ID", new LanguageObject(true, "[rankid]", StrategoUtil.GetRankLabel(recievingUnit.infoObject.rank)));
 				}
@@ -196,7 +196,7 @@ public class AttackAnimationMenu : MenuBase
 				
 				rightUnitTxt.ShowTextWithIds("UNIT_" + recievingUnit.infoObject.rank, new LanguageObject(true, string.Empty, string.Empty));
 				
-					if (recievingUnit.infoObject.rank != 11 && recievingUnit.infoObject.rank != 0 && recievingUnit.infoObject.rank != 1)
+					if (recievingUnit.infoObject.rank != StrategoConstants.BOMB_RANK && recievingUnit.infoObject.rank != StrategoConstants.FLAG_RANK && recievingUnit.infoObject.rank != StrategoConstants.SPY_RANK)
                     {
 					rightRankTxt.ShowTextWithIds("RANK_ID", new LanguageObject(true, "[rankid]", StrategoUtil.GetRankLabel(recievingUnit.infoObject.rank)));
 				}
@@ -327,7 +327,7 @@ public class AttackAnimationMenu : MenuBase
 		_rightTextColor.a = 0;
 		rightUnitTxt.GetComponent<Text>().color = _rightTextColor;
 		
-		if (rank != 11 && rank != 0 && rank != 1)
+		if (rank != StrategoConstants.BOMB_RANK && rank != StrategoConstants.FLAG_RANK && rank != StrategoConstants.SPY_RANK)
         {
 			rightRankTxt.ShowTextWithIds("RANK_ID", new LanguageObject(true, "[rankid]", StrategoUtil.GetRankLabel(rank)));
 		}

@@ -552,13 +552,13 @@ public class BoardManager : MonoBehaviour {
 			if(_highlightedUnit != -1) {
 				UnitScript unit = _unitsDict[_highlightedUnit];
 				switch(unit.infoObject.rank) {
-				case 10:
+				case StrategoConstants.MARSHAL_RANK:
 					SoundEngine.Instance.PlayAudio("BattleSelectMarshal");
 					break;
-				case 3:
+				case StrategoConstants.MINER_RANK:
 					SoundEngine.Instance.PlayAudio("BattleSelectMiner");
 					break;
-				case 1:
+				case StrategoConstants.SPY_RANK:
 					SoundEngine.Instance.PlayAudio("BattleSelectSpy");
 					break;
 				default:
@@ -812,12 +812,12 @@ public class BoardManager : MonoBehaviour {
 		// Each tip is shown at most once per model and never in the tutorial; both units must be
 		// set, so a plain move never triggers it.
 		if(!GameModel.Instance.TipShownMarshelBeatSpy && aggressorUS != null && enemieUS != null
-			&& aggressorUS.infoObject.rank == 10 && enemieUS.infoObject.rank == 1 && !IsTutorial) {
+			&& aggressorUS.infoObject.rank == StrategoConstants.MARSHAL_RANK && enemieUS.infoObject.rank == StrategoConstants.SPY_RANK && !IsTutorial) {
 			_interfaceManager.ShowDefaultMenu("TIP_MARSHEL_BEAT_SPY_TITLE", "TIP_MARSHEL_BEAT_SPY_TEXT");
 			GameModel.Instance.TipShownMarshelBeatSpy = true;
 		}
 		if(!GameModel.Instance.TipShownSpyBeatMarshel && aggressorUS != null && enemieUS != null
-			&& aggressorUS.infoObject.rank == 1 && enemieUS.infoObject.rank == 10 && !IsTutorial) {
+			&& aggressorUS.infoObject.rank == StrategoConstants.SPY_RANK && enemieUS.infoObject.rank == StrategoConstants.MARSHAL_RANK && !IsTutorial) {
 			_interfaceManager.ShowDefaultMenu("TIP_SPY_BEAT_MARSHEL_TITLE", "TIP_SPY_BEAT_MARSHEL_TEXT");
 			GameModel.Instance.TipShownSpyBeatMarshel = true;
 		}

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public class BoardTraversal {
 
 	private Queue<int[]> queue = new Queue<int[]>();
-	private bool[,] queued = new bool[10,10];
+	private bool[,] queued = new bool[StrategoBoard.SIZE,StrategoBoard.SIZE];
 
 	public void addToPositionQueue( int x, int y ) {
 		queued[x,y] = true;
@@ -41,6 +41,6 @@ public class BoardTraversal {
 
 	public void reset() {
 		queue.Clear();
-		queued = new bool[10,10];
+		queued = new bool[StrategoBoard.SIZE,StrategoBoard.SIZE];
 	}
 }

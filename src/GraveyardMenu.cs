@@ -36,7 +36,7 @@ public class GraveyardMenu : MenuBase
 		
 		// Ranks run 0 to 11; the lost count per rank is the original count minus the current
 		// count. For example, 6 originally and 4 now gives 2 lost.
-		for (int i = 0; i < 12; i++) {
+		for (int i = 0; i < Pieces.NUMBER_OF_RANKS; i++) {
 			amount = oriRankAmounts[i] - currentRankAmounts[i];
 			AddUnitAmount(player, i, amount);
 		}
@@ -62,7 +62,7 @@ public class GraveyardMenu : MenuBase
 	/// </returns>
 	private int[] GetRankCounts(List<UnitInfoObject> unitListPlayer)
 	{
-		int[] rankAmountArray = new int[12];
+		int[] rankAmountArray = new int[Pieces.NUMBER_OF_RANKS];
 		int rank = 0;
         for (int i = 0; i < unitListPlayer.Count; i++)
         {

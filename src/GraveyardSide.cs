@@ -10,7 +10,7 @@ public class GraveyardSide : MonoBehaviour
 	/// </summary>
 	private int[] unitOrder = new int[]{ 0, 11, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 };
 	
-	private GraveyardItem[] unitItems = new GraveyardItem[12];
+	private GraveyardItem[] unitItems = new GraveyardItem[Pieces.NUMBER_OF_RANKS];
 	
 	private List<UnitInfoObject> _unitInfoList;
 	private int[] _unitAmountPerRank;

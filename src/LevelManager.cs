@@ -343,7 +343,7 @@ public class LevelManager : MonoBehaviour
 				EventManager.Instance.SetEventOccurred("unit_" + unitRank + "_captured", 1, true, true);
 
 				// Rank 11 is never counted as the highest rank killed; ranks 1 to 10 are.
-				if (unitRank != 11 && unitRank > highestRankKilled)
+				if (unitRank != StrategoConstants.BOMB_RANK && unitRank > highestRankKilled)
 				{
 					GameModel.Instance.LevelHighestRankKilled = unitRank;
 				}
@@ -365,7 +365,7 @@ public class LevelManager : MonoBehaviour
 					GameModel.Instance.LevelUnitsCaptured++;
 					EventManager.Instance.SetEventOccurred("unit_" + unitRank + "_captured", 1, true, true);
 
-					if (unitRank != 11 && unitRank > highestRankKilled)
+					if (unitRank != StrategoConstants.BOMB_RANK && unitRank > highestRankKilled)
 					{
 						GameModel.Instance.LevelHighestRankKilled = unitRank;
 					}
@@ -389,13 +389,13 @@ public class LevelManager : MonoBehaviour
 					GameModel.Instance.LevelUnitsCaptured++;
 					EventManager.Instance.SetEventOccurred("unit_" + targetUnitRank + "_captured", 1, true, true);
 
-					if (targetUnitRank != 11 && targetUnitRank > highestRankKilled)
+					if (targetUnitRank != StrategoConstants.BOMB_RANK && targetUnitRank > highestRankKilled)
 					{
 						GameModel.Instance.LevelHighestRankKilled = targetUnitRank;
 					}
 
 					// Extra event only when a rank 1 unit takes a rank 10 unit.
-					if ((targetUnitRank == 10 && unitRank == 1))
+					if ((targetUnitRank == StrategoConstants.MARSHAL_RANK && unitRank == StrategoConstants.SPY_RANK))
 					{
 						EventManager.Instance.SetEventOccurred(EventTypes.marshal_killes_by_spy, 1, true, true);
 					}
@@ -405,7 +405,7 @@ public class LevelManager : MonoBehaviour
 
 				// Rank 11 taken by the human adds to bombs defused and also counts as a capture
 				// above.
-				if( (GameModel.Instance.HumanPlayerId == player) && targetUnitRank == 11 )
+				if( (GameModel.Instance.HumanPlayerId == player) && targetUnitRank == StrategoConstants.BOMB_RANK )
 				{
 					GameModel.Instance.LevelBombsDefused++;
 				}

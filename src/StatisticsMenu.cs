@@ -87,7 +87,7 @@ public class StatisticsMenu : MenuBase
         textMashalKilledBySpyValue.ShowText(GetValue(EventTypes.marshal_killes_by_spy), null);
 
         // Builds the "unit_11_captured" key; rank 11 is the bomb elsewhere in these files.
-        string bombsCapturedEventType = "unit_" + 11 + "_captured";
+        string bombsCapturedEventType = "unit_" + StrategoConstants.BOMB_RANK + "_captured";
         textBombsDefusedValue.ShowText(EventManager.Instance.GetTotalEventAmount(bombsCapturedEventType).ToString(), null);
 
         textTotalStepsValue.ShowText(GetValue(EventTypes.step_amount), null);

@@ -213,7 +213,7 @@ public class TacticalDefensePlan : Plan {
 				AIPiece possibleUnit = board.getPiece( x, y );
 				if( possibleUnit != null ) {
 					// A square likely to hold rank 11 is taken as blocking the enemy's path.
-					if( possibleUnit.getProb(11) > 0.7 )
+					if( possibleUnit.getProb(StrategoConstants.BOMB_RANK) > 0.7 )
 						return false;
 					if( possibleUnit.Color != piece.Color || !possibleUnit.hasMoved() )
 						count++;
@@ -238,7 +238,7 @@ public class TacticalDefensePlan : Plan {
 			AIPiece possibleUnit = board.getPiece( xx, yy );
 			if( possibleUnit != null && possibleUnit.Color == piece.Color ) {
 				for( int r=0;r<Pieces.NUMBER_OF_RANKS;r++ ) {
-					if( possibleUnit.getProb(r) > 0.15 && r != 11 ){
+					if( possibleUnit.getProb(r) > 0.15 && r != StrategoConstants.BOMB_RANK ){
 						double supportPotential = isFriend( r, possibleUnit.Known, e );
 						if( supportPotential > max_protection )
 							max_protection = supportPotential;
@@ -253,7 +253,7 @@ public class TacticalDefensePlan : Plan {
 
 	private double isFriend( int fRank, bool known, Enemy enemy ) {
 		if( fRank < 0 || piece.Rank < 0 ) return 0.0;
-		if( fRank == 11 ) return 0.0;
+		if( fRank == StrategoConstants.BOMB_RANK ) return 0.0;
 		double profit = 0.0;
 		for( int r=1;r<Pieces.NUMBER_OF_RANKS;r++ ) {
 			if( enemy.getProb(r) > 0.01 )
@@ -267,7 +267,7 @@ public class TacticalDefensePlan : Plan {
 	private double winchance( AIPiece mine, AIPiece his ) {
 		if( his == null ) return 1;
 		double winchance = 0;
-		for( int i=0;i<12;i++ ) {
+		for( int i=0;i<Pieces.NUMBER_OF_RANKS;i++ ) {
 			int wins = Move.winner( mine.Rank, i );
 			if( wins == 1 )
 				winchance += his.getProb( i );
@@ -324,7 +324,7 @@ public class TacticalDefensePlan : Plan {
 			}
 		}
 		// Ranks 0 and 11 add only to the divisor, diluting the average towards zero.
-		divisor += p.getProb(11) + p.getProb(0);
+		divisor += p.getProb(StrategoConstants.BOMB_RANK) + p.getProb(StrategoConstants.FLAG_RANK);
 		if( divisor < 0.000001 ) return 0;
 		return pr/divisor;
 	}
@@ -337,7 +337,7 @@ public class TacticalDefensePlan : Plan {
 		double factor = 20;
 		if( piecevalues.getValue( p.Rank, true ) <= 0.1 ) factor = 0.2;
 		if( piecevalues.getValue( p.Rank, true ) <= 0.4 && p.Rank < 7 ) factor = 1.0;
-		if( p.Rank == 3 && !p2.hasMoved() ) factor = 3;
+		if( p.Rank == StrategoConstants.MINER_RANK && !p2.hasMoved() ) factor = 3;
 		if( m1MarshalLeft && !p2.hasMoved() ) factor = 40;
 
 		if( ( gameState < 0.7 || gameState > 1.2 ) && !m1MarshalLeft && !p2.hasMoved() ) {
@@ -392,7 +392,7 @@ public class TacticalDefensePlan : Plan {
 					for( int p=0;p<Pieces.NUMBER_OF_RANKS;p++ ) {
 						// UnknownEnemies stays true only if, for every rank the enemy may have,
 						// there is a plausible rank of this piece that beats it.
-						if( piece.getProb(p) > 0.05 && p != 11 && Move.winner( k, p ) == 2 ) {
+						if( piece.getProb(p) > 0.05 && p != StrategoConstants.BOMB_RANK && Move.winner( k, p ) == 2 ) {
 							fits = true;
 						}
 					}
@@ -407,10 +407,10 @@ public class TacticalDefensePlan : Plan {
 	protected internal override void doBeforeMove( Move m ) {
 		move = m;
 		// A move of another piece leaves this one in place: getMoveValue scores the danger there.
-		if( m.fromX() == xPos && m.fromY() == yPos && piece.Rank == 1 ) {
+		if( m.fromX() == xPos && m.fromY() == yPos && piece.Rank == StrategoConstants.SPY_RANK ) {
 			AIPiece target = board.getPiece( m.toX(), m.toY() );
 			// Rank 1 attacking rank 10 is given no early value here.
-			if( target != null && target.Rank == 10 ) {
+			if( target != null && target.Rank == StrategoConstants.MARSHAL_RANK ) {
 				EarlyValue = 0;
 				return;
 			}

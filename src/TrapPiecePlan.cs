@@ -42,9 +42,9 @@ public class TrapPiecePlan : Plan {
 				// Known ranks 2, 11 and 0 are never treated as trap targets.
 				if( piece.Rank == 2 )
 					return false;
-				else if( piece.Rank == 11 ) {
+				else if( piece.Rank == StrategoConstants.BOMB_RANK ) {
 					return false;
-				} else if( piece.Rank == 0 ) {
+				} else if( piece.Rank == StrategoConstants.FLAG_RANK ) {
 					return false;
 				}
 			}
@@ -169,7 +169,7 @@ public class TrapPiecePlan : Plan {
 			AIPiece possibleUnit = board.getPiece( xx, yy );
 			if( possibleUnit != null && possibleUnit.Color == piece.Color ) {
 				for( int r=0;r<Pieces.NUMBER_OF_RANKS;r++ ) {
-					if( possibleUnit.getProb(r) > 0.1 && r!=11 ){
+					if( possibleUnit.getProb(r) > 0.1 && r!=StrategoConstants.BOMB_RANK ){
 						double supportPotential = isFriend( r, possibleUnit.Known, e );
 						if( supportPotential > max_protection )
 							max_protection = supportPotential;
@@ -183,7 +183,7 @@ public class TrapPiecePlan : Plan {
 
 	private double isFriend( int fRank, bool known, Enemy enemy ) {
 		if( fRank < 0 || piece.Rank < 0 ) return 0.0;
-		if( fRank == 11 ) return 0.0;
+		if( fRank == StrategoConstants.BOMB_RANK ) return 0.0;
 		double profit = 0.0;
 		for( int r=1;r<Pieces.NUMBER_OF_RANKS;r++ ) {
 			if( enemy.getProb(r) > 0.01 )
@@ -205,14 +205,14 @@ public class TrapPiecePlan : Plan {
 		if( p.Color == piece.Color )
 			return 0.0;
 		// Unplaced and rank-11 pieces are never trap pursuers.
-		if( p.Rank < 0 || p.Rank == 11 ) return 0;
+		if( p.Rank < 0 || p.Rank == StrategoConstants.BOMB_RANK ) return 0;
 		return isEnemy( p.Rank, p.Known );
 	}
 
 	private double isEnemy( int rank, bool known ) {
 		double val = 0;
 		double divisor = 0;
-		if( rank == 11 || rank == 1 ) return 0;
+		if( rank == StrategoConstants.BOMB_RANK || rank == StrategoConstants.SPY_RANK ) return 0;
 
 		for( int i=0;i<Pieces.NUMBER_OF_RANKS;i++ ) {
 			if( piece.getProb(i) > 0.005 && Move.winner( rank, i ) != 2 ) {
@@ -268,7 +268,7 @@ public class TrapPiecePlan : Plan {
 				if( enemies[i].getProb(k) > 0.02  ) {
 					bool fits = false;
 					for( int p=0;p<Pieces.NUMBER_OF_RANKS;p++ ) {
-						if( piece.getProb(p) > 0.05 && p != 11 && Move.winner( k, p ) == 2 ) {
+						if( piece.getProb(p) > 0.05 && p != StrategoConstants.BOMB_RANK && Move.winner( k, p ) == 2 ) {
 							fits = true;
 						}
 					}

@@ -103,15 +103,15 @@ public class UnitAnimationScript : MonoBehaviour
         {
             // Rank 11 is the bomb, 3 the miner, 1 the spy, 10 the marshal and 0 the flag, matching
             // the sound names.
-            if (currentRank == 11)
+            if (currentRank == StrategoConstants.BOMB_RANK)
             {
                 SoundEngine.Instance.PlayAudio("BattleBombExplodes");
             }
-            else if (currentRank == 3 && enemyRank == 11)
+            else if (currentRank == StrategoConstants.MINER_RANK && enemyRank == StrategoConstants.BOMB_RANK)
             {
                 SoundEngine.Instance.PlayAudio("BattleMinerDefeatsBomb");
             }
-            else if (currentRank == 1 && (enemyRank == 10 || enemyRank == 0))
+            else if (currentRank == StrategoConstants.SPY_RANK && (enemyRank == StrategoConstants.MARSHAL_RANK || enemyRank == StrategoConstants.FLAG_RANK))
             {
                 SoundEngine.Instance.PlayAudio("BattleSpyDefeatsMarshalOrFlag");
             }
@@ -122,11 +122,11 @@ public class UnitAnimationScript : MonoBehaviour
         }
         else
         {
-            if (currentRank == 0)
+            if (currentRank == StrategoConstants.FLAG_RANK)
             {
                 SoundEngine.Instance.PlayAudio("BattleFlagTaken");
             }
-            else if (enemyRank == 11)
+            else if (enemyRank == StrategoConstants.BOMB_RANK)
             {
                 SoundEngine.Instance.PlayAudio("BattleUnitExplodes");
             }
