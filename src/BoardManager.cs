@@ -337,7 +337,7 @@ public class BoardManager : MonoBehaviour {
 
 	private void RemoveAllUnits() {
 		foreach(KeyValuePair<int, UnitScript> kp in _unitsDict) {
-			UnitScript unitScript = (UnitScript)(kp.Value).GetComponent<UnitScript>();
+			UnitScript unitScript = kp.Value.GetComponent<UnitScript>();
 			unitScript.OnUnitClicked-=OnUnitClicked;
 			ResourcePool.Instance.Despawn(unitScript.gameObject);
 		}

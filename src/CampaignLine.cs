@@ -30,7 +30,7 @@ public class CampaignLine : MonoBehaviour
     {
         for (int i = lines.Count, j = 0; j < i; j++)
         {
-            lines[j].color = new Color(1f, 1f, 1f, (float)alphaValue);
+            lines[j].color = new Color(1f, 1f, 1f, alphaValue);
         }
     }
 

@@ -202,8 +202,8 @@ public class CampaignMap : MonoBehaviour
         float rectHeight = bottomRight.y * 2f;
 
         // make scroll area exact
-        float maxScrollAreaWidth = ((RectTransform)mapContent.GetComponent<RectTransform>()).rect.width * mapContent.localScale.x - rectWidth;
-        float maxScrollAreaHeight = ((RectTransform)mapContent.GetComponent<RectTransform>()).rect.height * mapContent.localScale.y - rectHeight;
+        float maxScrollAreaWidth = mapContent.GetComponent<RectTransform>().rect.width * mapContent.localScale.x - rectWidth;
+        float maxScrollAreaHeight = mapContent.GetComponent<RectTransform>().rect.height * mapContent.localScale.y - rectHeight;
 
         // Each half-range keeps a 10-unit margin. For example, a 3000-wide content at 1.5x on a
         // 1920 view gives (4500 - 1920) / 2 - 10 = 1280.

@@ -94,7 +94,7 @@ public class VictoryDefeatMenu : MenuBase
         // the "UNIT_" + rank id.
         if (highestRankKilled >= 0)
         {
-            textHighestRankKilledValue.ShowTextWithIds("UNIT_" + highestRankKilled, (LanguageObject)null);
+            textHighestRankKilledValue.ShowTextWithIds("UNIT_" + highestRankKilled, null);
         }
         else
         {
