@@ -89,8 +89,7 @@ public class BoardManager : MonoBehaviour {
 						_highlightedTile.HideTouchLight();
 					}
 					if(tileScript) {
-						bool showLightOK = tileScript.ShowTouchLight();
-						if(showLightOK) {
+						if(tileScript.ShowTouchLight()) {
 							_highlightedTile = tileScript;
 							_lastHighlightedTile = tileScript;
 						}
@@ -646,7 +645,6 @@ public class BoardManager : MonoBehaviour {
 		// unitId, [1] targetX, [2] targetY, [3] result, [4] targetUnitId.
 		ht.Add("oncompleteparams", new int []{unitId, targetX, targetY, result, targetUnitId});
 		ht.Add("easetype", iTween.EaseType.easeOutSine);
-		UnitScript unitScript = unitGO.GetComponent<UnitScript>();
 		SoundEngine.Instance.PlayAudio("BattleUnitMoves");
 
 		// Stops a pending arrow reveal so two quick moves never show the arrow at an outdated
@@ -658,8 +656,7 @@ public class BoardManager : MonoBehaviour {
 		// is placed once the attack popup closes, so the loser stays where it was during the
 		// animation.
 		if(result == -1) {
-			UnitScript tmpUs = _unitsDict[unitId];
-			tmpUs.SetGridPos(targetX, targetY);
+			_unitsDict[unitId].SetGridPos(targetX, targetY);
 		}
 		iTween.MoveTo(unitGO, ht);
 	}

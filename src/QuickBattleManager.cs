@@ -36,8 +36,6 @@ public class QuickBattleManager : LevelManager {
 			OnSetupGeneratedBothPlayers (-1, GameModel.Instance.SavedBattleUnitSetupPlayer1, GameModel.Instance.SavedBattleUnitSetupPlayer2, true);
 		} else {
 			ResetLevelEvents ();
-
-			int amount = (int)GameModel.Instance.UnitAmount;
 			UnitSetupGenerator.Instance.GenerateRandomSetupForBothPlayers (16);
 		}
 	}

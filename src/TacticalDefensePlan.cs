@@ -268,8 +268,7 @@ public class TacticalDefensePlan : Plan {
 		if( his == null ) return 1;
 		double winchance = 0;
 		for( int i=0;i<Pieces.NUMBER_OF_RANKS;i++ ) {
-			int wins = Move.winner( mine.Rank, i );
-			if( wins == 1 )
+			if( Move.winner( mine.Rank, i ) == 1 )
 				winchance += his.getProb( i );
 
 		}

@@ -94,7 +94,6 @@ public class UnitAnimationScript : MonoBehaviour
                 break;
         }
 
-        UnitScript _us = this.gameObject.GetComponent<UnitScript>();
         if (_animation == "attack_draw")
         {
             SoundEngine.Instance.PlayAudio("BattleUnitHit");

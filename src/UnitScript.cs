@@ -68,9 +68,7 @@ public class UnitScript : MonoBehaviour
 
     public Vector2 GetGridPos()
     {
-        Vector2 ret = new Vector2(_gridScript.gridX, _gridScript.gridY);
-
-        return ret;
+        return new Vector2(_gridScript.gridX, _gridScript.gridY);
     }
 
     /// <summary>

@@ -217,8 +217,7 @@ public class UnitSetupGenerator
 	public JSONObject GetDataToSave ()
 	{
 		JSONObject jsonObject = new JSONObject ();
-		Dictionary<string, int[,]> save = config.savedSetups;
-		foreach(KeyValuePair<string, int[,]> entry in save)
+		foreach(KeyValuePair<string, int[,]> entry in config.savedSetups)
 		{
 			int uAmount = entry.Value.Length / 3;
 			string[] unitSetupString = new string[uAmount];
