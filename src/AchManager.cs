@@ -328,7 +328,7 @@ public class AchManager : MonoBehaviour
     public void ProcessAchievementType(string achType, int incremental)
     {
         int total = AchInfoObjects.Count;
-        int aux = 0;
+        int newAmount = 0;
 
         AchInfoObject achInfoObject = null;
         for (int i = 0; i < total; i++)
@@ -336,9 +336,9 @@ public class AchManager : MonoBehaviour
             achInfoObject = AchInfoObjects[i];
             if (achInfoObject.achievementType.ToString() == achType && achInfoObject.completed == false)
             {
-                aux = achInfoObject.currentAmount;
-                aux += incremental;
-                if (aux >= achInfoObject.targetAmount)
+                newAmount = achInfoObject.currentAmount;
+                newAmount += incremental;
+                if (newAmount >= achInfoObject.targetAmount)
                 {
                     // Clamped so the saved and reported amount never exceeds targetAmount.
                     achInfoObject.currentAmount = achInfoObject.targetAmount;

@@ -123,9 +123,9 @@ public class BattleFormationMenu : MenuBase
 				
 
 		
-		Color color2 = ResetButton.color;
-		color2.a = 0.5f;
-		ResetButton.color = color2;
+		Color resetButtonColor = ResetButton.color;
+		resetButtonColor.a = 0.5f;
+		ResetButton.color = resetButtonColor;
 
 		ResetBlockImage.enabled = true;
 
@@ -137,9 +137,9 @@ public class BattleFormationMenu : MenuBase
 	public void ResetFormation()
     {
 		
-		Color color2 = ResetButton.color;
-		color2.a = 0.5f;
-		ResetButton.color = color2;
+		Color resetButtonColor = ResetButton.color;
+		resetButtonColor.a = 0.5f;
+		ResetButton.color = resetButtonColor;
 
 		ResetBlockImage.enabled = true;
 
@@ -234,9 +234,9 @@ public class BattleFormationMenu : MenuBase
 		StopAnimatingInfoText();
 
 		
-		Color color2 = ResetButton.color;
-		color2.a = 1f;
-		ResetButton.color = color2;
+		Color resetButtonColor = ResetButton.color;
+		resetButtonColor.a = 1f;
+		ResetButton.color = resetButtonColor;
 		
 		// Guard against -1, since repeated swaps would otherwise index the list out of range.
 		if (currFormationId != -1 && BattleTypeList[currFormationId] != null)

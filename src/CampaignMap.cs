@@ -173,16 +173,16 @@ public class CampaignMap : MonoBehaviour
     void TweenTo(Vector3 pos, float duration, float delay)
     {
 
-        Hashtable codeHolderRedOnComplete = new Hashtable();
-        codeHolderRedOnComplete.Add("name", "CampaignMapAnimation");
-        codeHolderRedOnComplete.Add("time", duration);
-        codeHolderRedOnComplete.Add("delay", delay);
-        codeHolderRedOnComplete.Add("position", pos);
-        codeHolderRedOnComplete.Add("isLocal", true);
-        codeHolderRedOnComplete.Add("oncomplete", "TweenComplete");
-        codeHolderRedOnComplete.Add("oncompletetarget", gameObject);
-        codeHolderRedOnComplete.Add("easetype", iTween.EaseType.easeInOutCubic);
-        iTween.MoveTo(mapContent.gameObject, codeHolderRedOnComplete);
+        Hashtable iTweenParameters = new Hashtable();
+        iTweenParameters.Add("name", "CampaignMapAnimation");
+        iTweenParameters.Add("time", duration);
+        iTweenParameters.Add("delay", delay);
+        iTweenParameters.Add("position", pos);
+        iTweenParameters.Add("isLocal", true);
+        iTweenParameters.Add("oncomplete", "TweenComplete");
+        iTweenParameters.Add("oncompletetarget", gameObject);
+        iTweenParameters.Add("easetype", iTween.EaseType.easeInOutCubic);
+        iTween.MoveTo(mapContent.gameObject, iTweenParameters);
     }
 
     void TweenComplete()
@@ -197,9 +197,9 @@ public class CampaignMap : MonoBehaviour
     {
         // This is the viewport's top-right corner in map-local space. The visible area is assumed
         // to be centred, which is why width = x * 2.
-        Vector3 bottomRight = transform.InverseTransformPoint(Camera.main.ViewportToWorldPoint(Vector3.one));
-        float rectWidth = bottomRight.x * 2f;
-        float rectHeight = bottomRight.y * 2f;
+        Vector3 topRight = transform.InverseTransformPoint(Camera.main.ViewportToWorldPoint(Vector3.one));
+        float rectWidth = topRight.x * 2f;
+        float rectHeight = topRight.y * 2f;
 
         // make scroll area exact
         float maxScrollAreaWidth = mapContent.GetComponent<RectTransform>().rect.width * mapContent.localScale.x - rectWidth;

@@ -18,7 +18,7 @@ public class GraveyardItem : MonoBehaviour
 	private int _totalAmount;
 	private int _rank;
 	private int _amount;
-	private SkeletonAnimation _unitAnimationScript;
+	private SkeletonAnimation _skeletonAnimation;
 
 	void Start()
 	{
@@ -62,7 +62,7 @@ public class GraveyardItem : MonoBehaviour
 		tr.localPosition = new Vector3(0f,0f,0f);
         tr.GetComponent<UnitScript>().fieldUnitLabel.gameObject.SetActive(false);
 
-		_unitAnimationScript = tr.GetComponent<UnitAnimationScript>().GetSkeletonAnimation();
+		_skeletonAnimation = tr.GetComponent<UnitAnimationScript>().GetSkeletonAnimation();
 	}
 	
 	/// <summary>

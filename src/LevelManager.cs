@@ -297,8 +297,8 @@ public class LevelManager : MonoBehaviour
 		else
 		{
 			ResetLevelEvents();
-			int a = (int)GameModel.Instance.UnitAmount;
-			UnitSetupGenerator.Instance.GenerateRandomSetupForBothPlayers(a);
+			int unitAmount = (int)GameModel.Instance.UnitAmount;
+			UnitSetupGenerator.Instance.GenerateRandomSetupForBothPlayers(unitAmount);
 		}
 	}
 
@@ -754,8 +754,8 @@ public class LevelManager : MonoBehaviour
         {
             UnitSetupGenerator.Instance.SetDefinedSetup(_unitSetupId, units);
         }
-        int a = (int)GameModel.Instance.UnitAmount;
-        UnitSetupGenerator.Instance.GenerateRandomSetupForEnemy(a, units);
+        int unitAmount = (int)GameModel.Instance.UnitAmount;
+        UnitSetupGenerator.Instance.GenerateRandomSetupForEnemy(unitAmount, units);
     }
 
 	protected virtual void RetryLevel()

@@ -33,29 +33,29 @@ public class ProbSquare : MonoBehaviour
 
 			text.text = Mathf.RoundToInt(prob*100f).ToString();
 
-			float id = 1f-prob;
+			float shade = 1f-prob;
 			if(prob > 0.9f)
-				id = 0f;
+				shade = 0f;
 			else if(prob > 0.6f)
-				id = 0.11f;
+				shade = 0.11f;
 			else if(prob > 0.4f)
-				id = 0.22f;
+				shade = 0.22f;
 			else if(prob > 0.25f)
-				id = 0.33f;
+				shade = 0.33f;
 			else if(prob > 0.1f)
-				id = 0.44f;
+				shade = 0.44f;
 			else if(prob > 0.055f)
-				id = 0.55f;
+				shade = 0.55f;
 			else if(prob > 0.03f)
-				id = 0.66f;
+				shade = 0.66f;
 			else if(prob > 0.01f)
-				id = 0.77f;
+				shade = 0.77f;
 			else if(prob > 0f)
-				id = 0.88f;
+				shade = 0.88f;
 			else
-				id = 1f;
+				shade = 1f;
 
-			square.color = new Color(id,id,id,1f);
+			square.color = new Color(shade,shade,shade,1f);
 		}
 	}
 }

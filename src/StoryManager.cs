@@ -69,9 +69,9 @@ public class StoryManager : MonoBehaviour
 	{
 		InterfaceManager interfaceManager = FindObjectOfType<InterfaceManager>();
 
-		GameObject tmp = (GameObject)Instantiate(Resources.Load("Menus/DefaultMenu"));
-		tmp.name = "StoryMenu";
-		_storyMenu = tmp.GetComponent<DefaultMenu>();
+		GameObject menuObject = (GameObject)Instantiate(Resources.Load("Menus/DefaultMenu"));
+		menuObject.name = "StoryMenu";
+		_storyMenu = menuObject.GetComponent<DefaultMenu>();
 		_storyMenu.transform.SetParent(interfaceManager.menuHolder.transform, false);
 		_storyMenu.gameObject.SetActive(false);
 		_storyMenu.OnMenuClosed += EndSession;

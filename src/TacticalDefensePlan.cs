@@ -455,13 +455,13 @@ public class TacticalDefensePlan : Plan {
 
 	protected internal override double getMoveValue( Move m ) {
 
-		double min_distance = 0;
+		double worst_danger = 0;
 
 		for( int i=0;i<enemies.Count;i++ ) {
 			// The enemy on the destination square is captured or fought, so it is left out.
 			if( ! thispiecemoved || enemies[i].X != m.toX() || enemies[i].Y != m.toY() ) {
-				double distance = dangerFromEnemy( enemies[i] );
-				if( distance < min_distance ) min_distance = distance;
+				double danger = dangerFromEnemy( enemies[i] );
+				if( danger < worst_danger ) worst_danger = danger;
 			}
 		}
 		if( thispiecemoved ) {
@@ -469,7 +469,7 @@ public class TacticalDefensePlan : Plan {
 			yPos = m.fromY();
 		}
 		// Worst danger scaled by the chance of surviving the move, plus the attack penalty.
-		return piece_winchance*min_distance+attack_penalty;
+		return piece_winchance*worst_danger+attack_penalty;
 	}
 
 }
