@@ -52,7 +52,7 @@ namespace Game.Tests
 			Console.SetError(new Capture(_errors));
 			UnityEngine.Random.InitState(7);
 
-			string prefs = Path.Combine(Path.GetTempPath(), "jobtests-" + Guid.NewGuid().ToString("N") + ".json");
+			string prefs = Path.Combine(Path.GetTempPath(), "gametests-" + Guid.NewGuid().ToString("N") + ".json");
 			AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(prefs);
 			EngineHost.LogEnabled = true;
 			EngineHost.PrefsFile = prefs;

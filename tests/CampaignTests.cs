@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>Campaign 1: its map, the stories, winning levels and the credits after the last.</summary>
-	public class CampaignJobsTests
+	public class CampaignTests
 	{
 		/// <summary>A new campaign 1, started from the main menu, with the tutorial behind the player.</summary>
 		private static void NewCampaign()
@@ -135,8 +135,8 @@ namespace Game.Tests
 			GameHost.Click("StoryMenu", "ClosePressed");
 			Bot.PlayTurn();
 			GameHost.RunUntil(Bot.HumanToMove, 10f, "the computer's answer");
-			string[] played = BattleJobsTests.Pieces();
-			BattleJobsTests.LeaveToMainMenu();
+			string[] played = BattleTests.Pieces();
+			BattleTests.LeaveToMainMenu();
 
 			// Continue opens the map; the level played last offers to resume.
 			GameHost.Click("StartMenu", "CampaignClicked");
@@ -144,9 +144,9 @@ namespace Game.Tests
 			TapLevel(0);
 			GameHost.Click("ResumeGameMenu", "OnResumePressed");
 			GameHost.RunUntil(Bot.HumanToMove, 5f, "the resumed turn");
-			Assert.Equal(played, BattleJobsTests.Pieces());
+			Assert.Equal(played, BattleTests.Pieces());
 			Assert.False(GameHost.IsOpen("StoryMenu"));
-			BattleJobsTests.LeaveToMainMenu();
+			BattleTests.LeaveToMainMenu();
 
 			GameHost.Click("StartMenu", "CampaignClicked");
 			GameHost.Click("CampaignMenu", "ContinueCampaign", 0);
@@ -154,7 +154,7 @@ namespace Game.Tests
 			GameHost.Click("ResumeGameMenu", "OnNewPressed");
 			GameHost.Run(4);
 			Assert.Contains("STORY_0_1", GameHost.Texts("StoryMenu"));
-			Assert.NotEqual(played, BattleJobsTests.Pieces());
+			Assert.NotEqual(played, BattleTests.Pieces());
 			Assert.Equal(0, GameModel.Instance.LevelTotalMoves);
 		}
 

@@ -7,10 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Jobs that need a game started afresh: the example host run as its own process, fed its
+	/// Tests that need a game started afresh: the example host run as its own process, fed its
 	/// commands on standard input.
 	/// </summary>
-	public class SeparateRunJobsTests
+	public class SeparateRunTests
 	{
 		private static string RunExample(string prefs, string options, params string[] commands)
 		{
@@ -37,7 +37,7 @@ namespace Game.Tests
 
 		private static string NewPrefsFile()
 		{
-			return Path.Combine(Path.GetTempPath(), "jobtests-run-" + Guid.NewGuid().ToString("N") + ".json");
+			return Path.Combine(Path.GetTempPath(), "gametests-run-" + Guid.NewGuid().ToString("N") + ".json");
 		}
 
 		[Fact]

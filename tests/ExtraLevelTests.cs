@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The tutorial, the credits, the AIBattle level and the analytics SDK's example.</summary>
-	public class ExtraLevelJobsTests
+	public class ExtraLevelTests
 	{
 		[Theory]
 		[InlineData("BattleClicked")]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>Battle and quick battle, and what the player has at hand in a level.</summary>
-	public class BattleJobsTests
+	public class BattleTests
 	{
 		/// <summary>The main menu with the tutorial played, the computer on easy and nothing saved.</summary>
 		internal static void ReadyToBattle()

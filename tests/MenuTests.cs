@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The main menu and what its buttons open outside the levels.</summary>
-	public class MenuJobsTests
+	public class MenuTests
 	{
 		[Fact]
 		public void MainMenu_AnimatesInItsButtonsAndFadesInTheMusic()
@@ -74,9 +74,9 @@ namespace Game.Tests
 			Assert.Contains("GA event: Flow/MainMenu:Statistics//1", GameHost.Output);
 			Assert.Contains("GA screen: Main Menu Scene", GameHost.Output);
 
-			BattleJobsTests.ReadyToBattle();
+			BattleTests.ReadyToBattle();
 			GameHost.ClearOutput();
-			BattleJobsTests.StartQuickBattle();
+			BattleTests.StartQuickBattle();
 			GameHost.PauseAndResume();
 			Assert.Contains("GA event: Flow/MainMenu:QuickBattle//1", GameHost.Output);
 			Assert.Contains("GA event: Game/QuickBattleMode:Easy:Start//1", GameHost.Output);

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The options screen, from the main menu and from a level's pause menu.</summary>
-	public class OptionsJobsTests
+	public class OptionsTests
 	{
 		private static void DefaultSettings()
 		{
@@ -56,11 +56,11 @@ namespace Game.Tests
 		[Fact]
 		public void Options_InALevel_UnitStyleAndNumberingReloadIt()
 		{
-			BattleJobsTests.ReadyToBattle();
+			BattleTests.ReadyToBattle();
 			DefaultSettings();
-			BattleJobsTests.StartQuickBattle();
+			BattleTests.StartQuickBattle();
 			string level = Application.loadedLevelName;
-			string[] pieces = BattleJobsTests.Pieces();
+			string[] pieces = BattleTests.Pieces();
 			try
 			{
 				GameHost.Click("InterfaceManager", "ShowPauseMenu");
@@ -72,7 +72,7 @@ namespace Game.Tests
 				// The same battle, reloaded in the classic style with one as the highest rank.
 				GameHost.RunUntil(Bot.HumanToMove, 5f, "the reloaded level");
 				Assert.Equal(level, Application.loadedLevelName);
-				Assert.Equal(pieces, BattleJobsTests.Pieces());
+				Assert.Equal(pieces, BattleTests.Pieces());
 				foreach (UnitScript unit in GameHost.Units().Where(u => u.infoObject.playerId == GameModel.Instance.HumanPlayerId))
 				{
 					int rank = unit.infoObject.rank;
