@@ -191,7 +191,7 @@ public static class Program
 		{
 			return;
 		}
-		string[,] squares = new string[10, 10];
+		string[,] squares = new string[StrategoBoard.SIZE, StrategoBoard.SIZE];
 		foreach (TileScript tile in board.GetComponentsInChildren<TileScript>(true))
 		{
 			squares[tile.gridX, tile.gridY] = tile.Blocked ? "~" : ".";
@@ -314,7 +314,7 @@ public static class Program
 		{
 			return;
 		}
-		string[,] squares = new string[10, 10];
+		string[,] squares = new string[StrategoBoard.SIZE, StrategoBoard.SIZE];
 		foreach (ProbSquare square in probBoard.GetComponentsInChildren<ProbSquare>())
 		{
 			squares[square.x, square.y] = square.text.gameObject.activeInHierarchy ? square.text.text : ".";
@@ -329,14 +329,14 @@ public static class Program
 		for (int y = 9; y >= 0; y--)
 		{
 			StringBuilder row = new StringBuilder(y + " ");
-			for (int x = 0; x < 10; x++)
+			for (int x = 0; x < StrategoBoard.SIZE; x++)
 			{
 				row.Append((squares[x, y] ?? " ").PadLeft(width));
 			}
 			Console.WriteLine(row);
 		}
 		StringBuilder columns = new StringBuilder("  ");
-		for (int x = 0; x < 10; x++)
+		for (int x = 0; x < StrategoBoard.SIZE; x++)
 		{
 			columns.Append(x.ToString().PadLeft(width));
 		}

@@ -65,16 +65,16 @@ namespace Game.Tests
 			_at = GameHost.Units().ToDictionary(u => (u.infoObject.x, u.infoObject.y), u => u.infoObject);
 			_lakes = new HashSet<(int, int)>(UnityEngine.Object.FindObjectOfType<BoardManager>()
 				.GetComponentsInChildren<TileScript>(true).Where(t => t.Blocked).Select(t => (t.gridX, t.gridY)));
-			UnitInfoObject flag = _at.Values.FirstOrDefault(o => o.playerId == human && o.rank == 0);
+			UnitInfoObject flag = _at.Values.FirstOrDefault(o => o.playerId == human && o.rank == StrategoConstants.FLAG_RANK);
 			List<UnitInfoObject> enemies = _at.Values.Where(o => o.playerId != human).ToList();
 
 			// How many moves each enemy piece needs to take the own flag.
 			Dictionary<UnitInfoObject, int> threat = enemies.ToDictionary(e => e,
-				e => flag == null || e.rank == 0 || e.rank == 11 ? FAR : Distances(e.x, e.y, e).GetValueOrDefault((flag.x, flag.y), FAR));
+				e => flag == null || e.rank == StrategoConstants.FLAG_RANK || e.rank == StrategoConstants.BOMB_RANK ? FAR : Distances(e.x, e.y, e).GetValueOrDefault((flag.x, flag.y), FAR));
 			int enemyToFlag = threat.Values.DefaultIfEmpty(FAR).Min();
 
 			var moves = new List<(double score, UnitInfoObject unit, int x, int y)>();
-			foreach (UnitInfoObject u in _at.Values.Where(i => i.playerId == human && i.rank != 0 && i.rank != 11).ToList())
+			foreach (UnitInfoObject u in _at.Values.Where(i => i.playerId == human && i.rank != StrategoConstants.FLAG_RANK && i.rank != StrategoConstants.BOMB_RANK).ToList())
 			{
 				foreach (int[] d in STEPS)
 				{
@@ -117,7 +117,7 @@ namespace Game.Tests
 				// Taking the flag wins; stopping a piece about to take the own flag comes next.
 				int won = Move.winner(u.rank, target.rank);
 				double defence = threat[target] <= 2 ? 2e6 : 0;
-				return target.rank == 0 ? 1e7 : won == 1 ? 1e6 + VALUE[target.rank] * 10 + defence : won == 0 ? defence + VALUE[target.rank] - VALUE[u.rank] : -1e5;
+				return target.rank == StrategoConstants.FLAG_RANK ? 1e7 : won == 1 ? 1e6 + VALUE[target.rank] * 10 + defence : won == 0 ? defence + VALUE[target.rank] - VALUE[u.rank] : -1e5;
 			}
 
 			double score = 0;
@@ -125,7 +125,7 @@ namespace Game.Tests
 			{
 				UnitInfoObject near;
 				if (_at.TryGetValue((x + d[0], y + d[1]), out near) && near.playerId != u.playerId
-					&& near.rank != 0 && near.rank != 11 && Move.winner(near.rank, u.rank) == 1)
+					&& near.rank != StrategoConstants.FLAG_RANK && near.rank != StrategoConstants.BOMB_RANK && Move.winner(near.rank, u.rank) == 1)
 				{
 					score -= 2e4;
 				}
@@ -141,7 +141,7 @@ namespace Game.Tests
 				{
 					continue;
 				}
-				double value = goal.rank == 0 ? (reached.Value < enemyToFlag ? 1e4 : 20) : VALUE[goal.rank] * 10 + 3e3 / threat[goal];
+				double value = goal.rank == StrategoConstants.FLAG_RANK ? (reached.Value < enemyToFlag ? 1e4 : 20) : VALUE[goal.rank] * 10 + 3e3 / threat[goal];
 				best = Math.Max(best, value / reached.Value);
 			}
 			return score + best;
@@ -169,7 +169,7 @@ namespace Game.Tests
 					dist[(nx, ny)] = dist[(cx, cy)] + 1;
 					UnitInfoObject other;
 					if (!_at.TryGetValue((nx, ny), out other) || other == mover
-						|| (other.playerId != mover.playerId && other.rank != 0 && Move.winner(mover.rank, other.rank) == 1))
+						|| (other.playerId != mover.playerId && other.rank != StrategoConstants.FLAG_RANK && Move.winner(mover.rank, other.rank) == 1))
 					{
 						queue.Enqueue((nx, ny));
 					}

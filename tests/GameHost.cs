@@ -266,7 +266,7 @@ namespace Game.Tests
 		/// </summary>
 		public static string[,] Board()
 		{
-			string[,] squares = new string[10, 10];
+			string[,] squares = new string[StrategoBoard.SIZE, StrategoBoard.SIZE];
 			BoardManager board = Object.FindObjectOfType<BoardManager>();
 			foreach (TileScript tile in board.GetComponentsInChildren<TileScript>(true))
 			{

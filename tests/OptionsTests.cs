@@ -77,7 +77,7 @@ namespace Game.Tests
 				{
 					int rank = unit.infoObject.rank;
 					Assert.Equal("classic_red_" + rank, unit.GetComponentInChildren<SkeletonAnimation>().skeleton.Skin.Name);
-					string label = rank == 0 ? "F" : rank == 11 ? "B" : rank == 1 ? "S" : (11 - rank).ToString();
+					string label = rank == StrategoConstants.FLAG_RANK ? "F" : rank == StrategoConstants.BOMB_RANK ? "B" : rank == StrategoConstants.SPY_RANK ? "S" : (11 - rank).ToString();
 					Assert.Equal(label, unit.fieldUnitLabel.label.text);
 				}
 			}

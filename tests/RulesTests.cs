@@ -79,7 +79,7 @@ namespace Game.Tests
 			foreach (string u in units)
 			{
 				int[] v = u.TrimEnd('!').Split(':', '@', ',').Select(int.Parse).ToArray();
-				double[] probs = u.EndsWith("!") ? new double[12] : null;
+				double[] probs = u.EndsWith("!") ? new double[Pieces.NUMBER_OF_RANKS] : null;
 				if (probs != null)
 				{
 					probs[v[1]] = 1;
@@ -200,7 +200,7 @@ namespace Game.Tests
 			Api.InitBoard(20, Lakes, p1, null, false);
 			ArmySettings a = new ArmySettings(ArmyTypes.ARMY_20);
 			int[] army = { a.flags, a.spys, a.scouts, a.miners, a.sergeants, a.lieutenants, a.captains, a.majors, a.colonels, a.generals, a.marshals, a.bombs };
-			Assert.Equal(army, Enumerable.Range(0, 12).Select(r => _init2.Count(u => u.rank == r)).ToArray());
+			Assert.Equal(army, Enumerable.Range(0, Pieces.NUMBER_OF_RANKS).Select(r => _init2.Count(u => u.rank == r)).ToArray());
 			Assert.All(_init2, u => Assert.InRange(u.y, 6, 9));
 			Assert.Equal(_init2.Count, _init2.Select(u => u.x * 10 + u.y).Distinct().Count());
 			Assert.Single(Api.GetUnits(1));
