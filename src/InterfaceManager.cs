@@ -99,91 +99,91 @@ public class InterfaceManager : MonoBehaviour
 	void InitMenus()
     {
 		Debug.Log("INitMenus");
-		GameObject tmp = (GameObject)Instantiate(Resources.Load("Menus/BattleFormationMenu"));
-		battleFormationMenu = tmp.GetComponent<BattleFormationMenu>();
+		GameObject menuObject = (GameObject)Instantiate(Resources.Load("Menus/BattleFormationMenu"));
+		battleFormationMenu = menuObject.GetComponent<BattleFormationMenu>();
 		battleFormationMenu.transform.SetParent(menuHolder.transform, false);		
 		battleFormationMenu.gameObject.SetActive(false);
 		
-		tmp =  (GameObject)Instantiate(Resources.Load("Menus/BattleSettingsMenuNoDifficulty"));
-		battleSettingsMenu = tmp.GetComponent<BattleSettingsMenu>();
+		menuObject =  (GameObject)Instantiate(Resources.Load("Menus/BattleSettingsMenuNoDifficulty"));
+		battleSettingsMenu = menuObject.GetComponent<BattleSettingsMenu>();
 		battleSettingsMenu.transform.SetParent(menuHolder.transform, false);
 		battleSettingsMenu.gameObject.SetActive(false);
 
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/AttackAnimation"));
-		attackAnimMenu = tmp.GetComponent<AttackAnimationMenu>();
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/AttackAnimation"));
+		attackAnimMenu = menuObject.GetComponent<AttackAnimationMenu>();
 		attackAnimMenu.transform.SetParent(this.transform,false);
         attackAnimMenu.gameObject.SetActive(false);
 		
-		tmp =  (GameObject)Instantiate(Resources.Load("Menus/PauseMenuNoOfferADraw"));
-		pauseMenu = tmp.GetComponent<PauseMenu>();
+		menuObject =  (GameObject)Instantiate(Resources.Load("Menus/PauseMenuNoOfferADraw"));
+		pauseMenu = menuObject.GetComponent<PauseMenu>();
 		pauseMenu.transform.SetParent(menuHolder.transform, false);
 		pauseMenu.gameObject.SetActive(false);
 		
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/StatisticsMenu"));
-		statisticsMenu = tmp.GetComponent<StatisticsMenu>();
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/StatisticsMenu"));
+		statisticsMenu = menuObject.GetComponent<StatisticsMenu>();
 		statisticsMenu.transform.SetParent(menuHolder.transform, false);
 		statisticsMenu.gameObject.SetActive(false);
 
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/CloseGameMenu"));
-		closeGameMenu = tmp.GetComponent<CloseGameMenu>();
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/CloseGameMenu"));
+		closeGameMenu = menuObject.GetComponent<CloseGameMenu>();
 		closeGameMenu.transform.SetParent(menuHolder.transform, false);
 		closeGameMenu.gameObject.SetActive(false);
 
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/GraveyardMenu"));
-		graveyardMenu = tmp.GetComponent<GraveyardMenu>();
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/GraveyardMenu"));
+		graveyardMenu = menuObject.GetComponent<GraveyardMenu>();
 		graveyardMenu.transform.SetParent(menuHolder.transform, false);
 		graveyardMenu.gameObject.SetActive(false);
 
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/GraveyardLandscapeMenu"));
-		graveyardLandscapeMenu = tmp.GetComponent<GraveyardLandscapeMenu>();
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/GraveyardLandscapeMenu"));
+		graveyardLandscapeMenu = menuObject.GetComponent<GraveyardLandscapeMenu>();
 		graveyardLandscapeMenu.transform.SetParent(menuHolder.transform, false);
 		graveyardLandscapeMenu.gameObject.SetActive(false);
 
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/VictoryDefeatMenu"));
-		victoryDefeatMenu = tmp.GetComponent<VictoryDefeatMenu>();
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/VictoryDefeatMenu"));
+		victoryDefeatMenu = menuObject.GetComponent<VictoryDefeatMenu>();
 		victoryDefeatMenu.transform.SetParent(menuHolder.transform, false);
 		victoryDefeatMenu.gameObject.SetActive(false);
 		
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/CampaignSettingsMenu"));
-		campaignSettingsMenu = tmp.GetComponent<CampaignSettingsMenu>();
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/CampaignSettingsMenu"));
+		campaignSettingsMenu = menuObject.GetComponent<CampaignSettingsMenu>();
 		campaignSettingsMenu.transform.SetParent(menuHolder.transform, false);
 		campaignSettingsMenu.gameObject.SetActive(false);
 		
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/Achievements"));
-		tmp.transform.SetParent(this.transform, false);
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/Achievements"));
+		menuObject.transform.SetParent(this.transform, false);
 		
-		tmp =  (GameObject)Instantiate(Resources.Load("Menus/OptionsMenu"));
-		optionsMenu = tmp.GetComponent<OptionsMenuScript>();
+		menuObject =  (GameObject)Instantiate(Resources.Load("Menus/OptionsMenu"));
+		optionsMenu = menuObject.GetComponent<OptionsMenuScript>();
 		optionsMenu.transform.SetParent(menuHolder.transform, false);
 		optionsMenu.gameObject.SetActive(false);
 		
-		tmp =  (GameObject)Instantiate(Resources.Load("Menus/OptionsMenuIngame"));
-		ingameOptionsMenu = tmp.GetComponent<OptionsMenuScript>();
+		menuObject =  (GameObject)Instantiate(Resources.Load("Menus/OptionsMenuIngame"));
+		ingameOptionsMenu = menuObject.GetComponent<OptionsMenuScript>();
 		ingameOptionsMenu.transform.SetParent(menuHolder.transform, false);
 		ingameOptionsMenu.gameObject.SetActive(false);
 		
-		tmp =  (GameObject)Instantiate(Resources.Load("Menus/ResumeGameMenu"));
-		resumeGameMenu = tmp.GetComponent<ResumeGameMenu>();
+		menuObject =  (GameObject)Instantiate(Resources.Load("Menus/ResumeGameMenu"));
+		resumeGameMenu = menuObject.GetComponent<ResumeGameMenu>();
 		resumeGameMenu.transform.SetParent(menuHolder.transform, false);
 		resumeGameMenu.gameObject.SetActive(false);
 		
-		tmp =  (GameObject)Instantiate(Resources.Load("Menus/ResetProgressMenu"));
-		resetProgressMenu = tmp.GetComponent<ResetProgressMenu>();
+		menuObject =  (GameObject)Instantiate(Resources.Load("Menus/ResetProgressMenu"));
+		resetProgressMenu = menuObject.GetComponent<ResetProgressMenu>();
 		resetProgressMenu.transform.SetParent(menuHolder.transform, false);
 		resetProgressMenu.gameObject.SetActive(false);
 		
-		tmp =  (GameObject)Instantiate(Resources.Load("Menus/GuideMenu"));
-		guideMenu = tmp.GetComponent<GuideMenu>();
+		menuObject =  (GameObject)Instantiate(Resources.Load("Menus/GuideMenu"));
+		guideMenu = menuObject.GetComponent<GuideMenu>();
 		guideMenu.transform.SetParent(menuHolder.transform, false);
 		guideMenu.gameObject.SetActive(false);
 		
-		tmp =  (GameObject)Instantiate(Resources.Load("Menus/DefaultMenu"));
-		defaultMenu = tmp.GetComponent<DefaultMenu>();
+		menuObject =  (GameObject)Instantiate(Resources.Load("Menus/DefaultMenu"));
+		defaultMenu = menuObject.GetComponent<DefaultMenu>();
 		defaultMenu.transform.SetParent(menuHolder.transform, false);
 		defaultMenu.gameObject.SetActive(false);
 		
-		tmp = (GameObject)Instantiate(Resources.Load("Menus/CampaignMenu"));
-		campaignMenu = tmp.GetComponent<CampaignMenu>();
+		menuObject = (GameObject)Instantiate(Resources.Load("Menus/CampaignMenu"));
+		campaignMenu = menuObject.GetComponent<CampaignMenu>();
 		campaignMenu.transform.SetParent(menuHolder.transform, false);
 		campaignMenu.gameObject.SetActive(false);
 		
